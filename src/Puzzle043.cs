@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Puzzle043 : ConditionBase {
+
+	/// <summary>
+	/// This condition always reports unsolved.
+	/// </summary>
+	public override bool IsTrueCondition(){
+		return false;
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Condition that always holds.
+/// </summary>
+public class PuzzleCap : ConditionBase
+{
+    public override bool IsTrueCondition()
+    {
+        return true;
+    }
+}

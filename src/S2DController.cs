@@ -1,0 +1,10 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component with no fields or behaviour.
+/// </summary>
+public class S2DController : MonoBehaviour {
+	
+}
