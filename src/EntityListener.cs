@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using IW;
 
 public class EntityListener : Element, IPointerDownHandler, IPointerClickHandler, IDropHandler
 {

@@ -29,7 +29,7 @@ public static class ExtensionMethods
     /// <summary>
     /// Angle from base to target measured clockwise from straight up, in 0 to 360.
     /// </summary>
-    public static float Get360AngleFromRelative(Vector2 baseVector, Vector2 targetVector)
+    public static float Get360AngleFromRelative(this Vector2 baseVector, Vector2 targetVector)
     {
         var node = targetVector - baseVector;
         var angle = ExtensionMethods.Get360Angle(Vector2.up, node);
@@ -59,7 +59,7 @@ public static class ExtensionMethods
     /// with -1 gives [b,c,d,a]. An empty array with a nonzero shift throws, because of the modulo
     /// by zero.
     /// </summary>
-    public static object[] ShiftArray(object[] array, int shift)
+    public static object[] ShiftArray(this object[] array, int shift)
     {
         var invert = shift < 0;
         if (shift != 0)
@@ -87,7 +87,7 @@ public static class ExtensionMethods
         return array;
     }
 
-    public static Vector2[] ShiftVectorArray(Vector2[] array, int shift)
+    public static Vector2[] ShiftVectorArray(this Vector2[] array, int shift)
     {
         var invert = shift < 0;
         if (shift != 0)

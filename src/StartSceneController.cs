@@ -1,5 +1,4 @@
 using System;
-using Norvaren.Scripts.Common;
 using Managers;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -66,7 +66,7 @@ namespace Norvaren.Scripts.Engine
             var nextLevel = GameObjectSingleton<LevelManager>.Inst.GetLevel(curLevel.id + 1);
             // Only raises the state. A level that is already unlocked or further along keeps its
             // state.
-            if(nextLevel.state < LevelState.Unlocked)
+            if(nextLevel.state < State.Unlocked)
             {
                 nextLevel.Unlock ();
             }
@@ -75,7 +75,7 @@ namespace Norvaren.Scripts.Engine
             if(nextLevel.id%5 == 1)
             {
                 Stage stage = GameObjectSingleton<StagesManager>.Inst.GetStageByLevelId(nextLevel.id);
-                if(stage.state < StageState.Unlocked)
+                if(stage.state < State.Unlocked)
                 {
                     stage.Unlock ();
                 }

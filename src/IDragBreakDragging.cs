@@ -1,0 +1,7 @@
+/// <summary>
+/// A draggable that can be made to drop what it is dragging.
+/// </summary>
+public interface IDragBreakDragging
+{
+    void BreakDragging();
+}

@@ -1,0 +1,9 @@
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// Receives a DragObject dropped on its object.
+/// </summary>
+public interface IDropObjectHandler
+{
+    void OnDropObject(PointerEventData eventData);
+}

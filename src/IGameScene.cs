@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks the game scene.
+/// </summary>
+public interface IGameScene
+{
+}
