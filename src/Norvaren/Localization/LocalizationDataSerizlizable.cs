@@ -28,7 +28,6 @@ namespace Norvaren.Localization
             for (int i = 1; i < data.Count; i++)
             {
                 var item = data[i];
-                var itemData = new Dictionary<string, string>();
                 string translateId = item.key;
                 var itemTranslations = item.value;
                 for (int j = 0; j < langIds.Length; j++)
@@ -73,11 +72,11 @@ namespace Norvaren.Localization
                         }
                     }
 
-                    itemData.Add(langId, itemValue);
+                    // Kept by language, then by id, as SetLanguage and GetTranslate read it.
+                    if (!localizationData.ContainsKey(langId)) localizationData.Add(langId, new Dictionary<string, string>());
+                    localizationData[langId].Add(translateId, itemValue);
                 }
-                // Dictionary.Add throws on a duplicate id, as it does on a repeated language code
-                // in the header.
-                localizationData.Add(translateId, itemData);
+                // Dictionary.Add throws on a duplicate id.
             }
 
             #region Log
