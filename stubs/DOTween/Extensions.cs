@@ -109,16 +109,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static Tweener SetOptions(this TweenerCore<float, float, FloatOptions> t, bool snapping) { if (Settable(t)) t.plugOptions.snapping = snapping; return t; }
-        public static Tweener SetOptions(this TweenerCore<Vector2, Vector2, VectorOptions> t, bool snapping) { if (Settable(t)) t.plugOptions.snapping = snapping; return t; }
-        public static Tweener SetOptions(this TweenerCore<Vector3, Vector3, VectorOptions> t, bool snapping) { if (Settable(t)) t.plugOptions.snapping = snapping; return t; }
-        public static Tweener SetOptions(this TweenerCore<Vector3, Vector3, VectorOptions> t, AxisConstraint axisConstraint, bool snapping = false)
-        {
-            if (Settable(t)) { t.plugOptions.axisConstraint = axisConstraint; t.plugOptions.snapping = snapping; }
-            return t;
-        }
-        public static Tweener SetOptions(this TweenerCore<Color, Color, ColorOptions> t, bool alphaOnly) { if (Settable(t)) t.plugOptions.alphaOnly = alphaOnly; return t; }
-
         // ---- Sequences ----
 
         public static Sequence Append(this Sequence s, Tween t) { if (s != null && s.CanAdd(t)) s.DoInsert(s.duration, t); return s; }

@@ -394,7 +394,8 @@ namespace DG.Tweening
                     if (mode != UpdateMode.Update) continue;
                     bool fire = back
                         ? prevInverse && it.start < from
-                        : (!isBackwards && !useInverse && !prevInverse || isBackwards && useInverse && !prevInverse) && (it.start > from || from <= 0);
+                        : (!isBackwards && !useInverse && !prevInverse || isBackwards && useInverse && !prevInverse)
+                          && (it.start > from || from <= 0 && (to > 0 || duration <= 0)); // a callback at 0 fires on the first real step
                     if (fire) Fire(it.callback);
                     continue;
                 }
