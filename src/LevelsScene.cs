@@ -157,8 +157,8 @@ public class LevelsScene : Norvaren.Scene
 	public void OnClickLevel(Level level)
 	{
 		// && binds tighter than ||, so debug builds open any unlocked level while release builds
-		// open only completed or higher states.
-		if (Config.Debug && level.state > State.Locked || level.state >= State.Completed)
+		// open open and completed levels.
+		if (Config.Debug && level.state > State.Locked || level.state == State.Open || level.state == State.Completed)
 		{
 			GameObjectSingleton<Managers.SceneManager>.Inst.ChangeToGameScene(level.id);
 		}

@@ -187,9 +187,9 @@ public class StagesScene : Norvaren.Scene
 		// Only stage ids up to 10 are handled; larger ids are logged as errors.
 		if (targetStage.id <= 10)
 		{
-			// Same precedence as for levels: debug opens any unlocked stage, release opens only
-			// completed or higher states.
-			if (Config.Debug && targetStage.state > State.Locked || targetStage.state >= State.Completed)
+			// Same precedence as for levels: debug opens any unlocked stage, release opens open and
+			// completed stages.
+			if (Config.Debug && targetStage.state > State.Locked || targetStage.state == State.Open || targetStage.state == State.Completed)
 			{
 				this.gui.levels.SetCurrentStage(targetStage.id);
 				GameObjectSingleton<Managers.SceneManager>.Inst.ChangeScene(typeof(LevelsScene));
