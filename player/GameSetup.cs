@@ -69,6 +69,23 @@ public static class GameSetup
         return go;
     }
 
+    /// <summary>Adds an Element of type T with its S2DAdapter filled from the object's components, as the S2D tools fill them in a prefab.</summary>
+    public static T Element<T>(GameObject go) where T : Element
+    {
+        var element = go.GetComponent<T>() ?? go.AddComponent<T>();
+        var adapter = element.adapter = go.GetComponent<S2DAdapter>() ?? go.AddComponent<S2DAdapter>();
+        adapter.element = element;
+        adapter.canvasRenderer = go.GetComponent<CanvasRenderer>();
+        adapter.graphic = go.GetComponent<Graphic>();
+        adapter.image = go.GetComponent<Image>();
+        adapter.canvasGroup = go.GetComponent<CanvasGroup>();
+        adapter.audio = go.GetComponent<AudioSource>();
+        adapter.events = go.GetComponent<Events>();
+        adapter.animations = go.GetComponents<DOTweenAnimation>();
+        adapter.animation = adapter.animations.FirstOrDefault();
+        return element;
+    }
+
     static Sprite Sprite(string name) => new Sprite { name = name };
     static AudioClip Clip(string name) => new AudioClip { name = name };
     static CanvasGroup Group(GameObject go) => go.GetComponent<CanvasGroup>() ?? go.AddComponent<CanvasGroup>();
@@ -121,6 +138,7 @@ public static class GameSetup
 
         var canvasGo = Node("CanvasGUI", null, typeof(Canvas), typeof(GraphicRaycaster));
         var gui = canvasGo.AddComponent<GUIController>();
+        canvasGo.AddComponent<DeviceBackButtonListener>();
         var ct = canvasGo.transform;
         gui.graphicRaycasters = new[] { canvasGo.GetComponent<GraphicRaycaster>() };
         gui.camera = Node("Main Camera", null).AddComponent<Camera>();
@@ -282,7 +300,7 @@ public static class GameSetup
             slot.gameObject.AddComponent<Image>();
             slot.slotLight = Add<Image>("Light", slot.transform);
             slot.slotContainerTransform = (RectTransform)Node("Container", slot.transform, typeof(Image)).transform;
-            slot.slotContainerTouchable = slot.slotContainerTransform.gameObject.AddComponent<Touchable>();
+            slot.slotContainerTouchable = Element<Touchable>(slot.slotContainerTransform.gameObject);
             slot.slotItemImage = Add<Image>("Item", slot.slotContainerTransform);
             slot.slotItemTransform = (RectTransform)slot.slotItemImage.transform;
             panel.inventoryController.slots.Add(slot);
@@ -391,15 +409,15 @@ public static class GameSetup
 
     static GameObject StagePrefab(string name, int stageId) => Host.Prefab(name, go =>
     {
-        var stage = go.AddComponent<StageController>();
+        go.AddComponent<AudioSource>();
+        var stage = Element<StageController>(go);
         stage.stageId = stageId;
         stage.bgSound = Clip(name + "_bg");
-        go.AddComponent<AudioSource>();
         var trigger = stage.exitTrigger = Node("ExitTrigger", go.transform, typeof(Image));
         var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
         entry.callback.AddPersistentListener(stage, "OnClickExitTrigger");
         trigger.AddComponent<EventTrigger>().triggers.Add(entry);
-        trigger.AddComponent<EntityListener>().enabled = false;
+        Element<EntityListener>(trigger).enabled = false;
         stage.door1 = Node("Door1", go.transform, typeof(Image));
         var door = stage.door1.AddComponent<DOTweenAnimation>();
         door.animationType = DOTweenAnimationType.LocalMove;
