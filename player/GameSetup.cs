@@ -351,7 +351,7 @@ public static class GameSetup
 
         var rate = dc.rateUsDialog = Dialog<RateUsDialog>("RateUsDialog", "dialog_rateus_head");
         Label("Desc", rate.transform, "dialog_rateus_desc");
-        Button("RateButton", rate.transform, rate, "OnClickRateUsButton");
+        Label("Label", Button("YesButton", rate.transform, rate, "OnClickYesButton").transform, "label_yes");
 
         var more = dc.moreGamesDialog = Dialog<MoreGamesDialog>("MoreGamesDialog", "dialog_moregames_head");
         more.iconDoors1 = Button("BannerD1", more.transform, more, "OnClickD1Banner");

@@ -18,11 +18,11 @@ public class SettingsDialog : DialogBase {
 
     #region Methods
     /// <summary>
-    /// Label is set from the saved music flag before showing so it is right on the first frame.
+    /// Label is set from the saved sound flag before showing so it is right on the first frame.
     /// </summary>
     public override void Show(string dialogShowSource = null)
     {
-		soundValue.text = GameObjectSingleton<PrefsManager>.Inst.IsMusicEnabled() ? "✓" : "X";
+		soundValue.text = GameObjectSingleton<PrefsManager>.Inst.IsAudioEnabled() ? "✓" : "X";
 
         base.Show(dialogShowSource);
 	}
@@ -31,7 +31,7 @@ public class SettingsDialog : DialogBase {
     public void OnClickSoundButton () {
 		// Reads the state before toggling; label and volume both use the inverse, so "✓" means
 		// sound will now be on.
-		bool musicState = GameObjectSingleton<PrefsManager>.Inst.IsMusicEnabled();
+		bool musicState = GameObjectSingleton<PrefsManager>.Inst.IsAudioEnabled();
 
 		soundValue.text = (!musicState) ? "✓" : "X";
 		if(!musicState) {

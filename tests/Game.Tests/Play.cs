@@ -10,15 +10,19 @@ using Xunit;
 /// <summary>The tests' one helper: a fresh engine and prefs file, the player's launch, its commands.</summary>
 public static class Play
 {
-    /// <summary>Drops every object and the singletons' caches; a new prefs file unless the progress is kept.</summary>
+    /// <summary>Drops every object and the singletons' caches; a new device and prefs file unless they are kept.</summary>
     public static void NewRun(bool keepPrefs = false)
     {
         Host.Clear();
+        AudioListener.volume = 1f;
+        Application.LastOpenedURL = null;
         foreach (var type in typeof(Config).Assembly.GetTypes().Select(t => t.BaseType).Where(t => t != null && t.IsGenericType && !t.ContainsGenericParameters))
             if (type.GetGenericTypeDefinition() == typeof(GameObjectSingleton<>) || type.GetGenericTypeDefinition() == typeof(Norvaren.Singleton<>))
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
                     f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        if (!keepPrefs) PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".json");
+        if (keepPrefs) return;
+        Application.systemLanguage = SystemLanguage.English;
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".json");
     }
 
     /// <summary>Starts the game as the player does and runs it to the main menu.</summary>
