@@ -20,6 +20,9 @@ public static class GameSetup
     public const int LevelsCount = 50;
     static List<LocalizationAdapterSceneWrapper> wrappers;
 
+    /// <summary>The values the scene's _Config holds (set in the inspector in Unity).</summary>
+    public static Action<Config> ConfigValues = config => { config.levelsCount = LevelsCount; config.logToConsole = true; };
+
     /// <summary>Registers the scenes and prefabs and loads scene 0, as the engine does at launch.</summary>
     public static void Launch()
     {
@@ -122,9 +125,7 @@ public static class GameSetup
     static void BuildMainScene()
     {
         wrappers = new List<LocalizationAdapterSceneWrapper>();
-        var config = Node("_Config", null).AddComponent<Config>();
-        config.levelsCount = LevelsCount;
-        config.logToConsole = true;
+        ConfigValues(Node("_Config", null).AddComponent<Config>());
 
         var sfx = Node("_SFXManager", null).AddComponent<SFXManager>();
         sfx.bgMusicMaxVolume = 0.5f;

@@ -10,7 +10,9 @@ using Xunit;
 /// <summary>The tests' one helper: a fresh engine and prefs file, the player's launch, its commands.</summary>
 public static class Play
 {
-    /// <summary>Drops every object and the singletons' caches; a new device and prefs file unless they are kept.</summary>
+    static readonly Action<Config> defaultConfig = GameSetup.ConfigValues;
+
+    /// <summary>Drops every object and the singletons' caches; a new device, build settings and prefs file unless they are kept.</summary>
     public static void NewRun(bool keepPrefs = false)
     {
         Host.Clear();
@@ -22,6 +24,7 @@ public static class Play
                     f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
         if (keepPrefs) return;
         Application.systemLanguage = SystemLanguage.English;
+        GameSetup.ConfigValues = defaultConfig;
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid() + ".json");
     }
 
