@@ -11,7 +11,7 @@ public abstract class ConditionBase : Element
     public abstract bool IsTrueCondition();
 
     [ContextMenu("Action")]
-    public void OnConditionTrueAction()
+    public virtual void OnConditionTrueAction()
     {
         // Listeners added only at runtime are not counted, so they never run on their own.
         if (onTrueAction.GetPersistentEventCount() > 0)

@@ -54,9 +54,9 @@ public class DebugPanel : MonoBehaviour
                 ivl.ReadState();
             }
 
-            // Matches ids 1, 11, 21 and so on. Only stages whose first level lies at or beyond
-            // level are locked; for example, level 15 locks 21, 31 and 41.
-            if (i % 10 == 1)
+            // Matches each stage's first level: ids 1, 6, 11 and so on. Only stages whose first
+            // level lies at or beyond level are locked; for example, level 15 locks 16, 21 and on.
+            if (i % 5 == 1)
             {
                 Stage stg = GameObjectSingleton<StagesManager>.Inst.GetStageByLevelId(i);
 

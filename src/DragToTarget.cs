@@ -18,18 +18,18 @@ public class DragToTarget : ConditionBase, IEndDragHandler
 
 	public override bool IsTrueCondition()
 	{
-		// Only the first check is evaluated; every later drop returns the cached result.
+		// Each drop is evaluated until one passes; from then on the result stays complete.
 		if (!isChecked)
 		{
-			isChecked = true;
 			// The target is the anchored origin. With distance 20, a piece at (12, 16) is exactly
 			// 20 away and passes.
 			isComplete = Vector2.Distance(rect.anchoredPosition, Vector2.zero) <= distance;
+			isChecked = isComplete;
 		}
 		return isComplete;
 	}
 	
-	public void OnConditionTrueAction()
+	public override void OnConditionTrueAction()
 	{
 		if (disableTouch)
 		{

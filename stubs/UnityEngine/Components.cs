@@ -326,10 +326,40 @@ namespace UnityEngine
 
     // OverlapPoint tests the shape in the collider's local space (its offset, and the rotation and
     // scale of the object and its parents); a disabled or inactive collider overlaps nothing.
+    // Contacts as a physics step reports them: each frame, two enabled colliders of different
+    // bodies (one at least) whose bounds begin to overlap get OnTriggerEnter2D (either a trigger)
+    // or OnCollisionEnter2D, once until they part.
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
+
+        static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+        static Collider2D() { Host.Tick += Contacts; Host.Cleared += touching.Clear; }
+        static void Contacts()
+        {
+            var all = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
+            var now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider2D a = all[i], b = all[j];
+                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Bounds p = a.bounds, q = b.bounds;
+                    if (!a.enabled || !b.enabled || ra == rb || p.min.x > q.max.x || q.min.x > p.max.x || p.min.y > q.max.y || q.min.y > p.max.y) continue;
+                    now.Add((a, b));
+                    if (touching.Contains((a, b))) continue;
+                    bool trigger = a.isTrigger || b.isTrigger;
+                    Send(a, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? b : new Collision2D { collider = b, otherCollider = a });
+                    Send(b, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? a : new Collision2D { collider = a, otherCollider = b });
+                }
+            touching.Clear();
+            touching.UnionWith(now);
+        }
+        static void Send(Collider2D c, string message, object arg)
+        {
+            foreach (var m in c.GetComponents<MonoBehaviour>()) if (m.isActiveAndEnabled) Host.Call(m, message, arg);
+        }
 
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public virtual Bounds bounds => WorldBounds(new[] { offset });

@@ -292,9 +292,8 @@ namespace UnityEngine.EventSystems
 
         static int SortingOrder(Canvas c)
         {
-            for (; c != null; c = c.transform.parent?.GetComponentInParent<Canvas>())
-                if (c.overrideSorting || c.transform.parent == null || c.transform.parent.GetComponentInParent<Canvas>() == null) return c.sortingOrder;
-            return 0;
+            while (c != null && !c.overrideSorting && !c.isRootCanvas) c = c.transform.parent.GetComponentInParent<Canvas>();
+            return c != null ? c.sortingOrder : 0;
         }
 
         static GraphicRaycaster RaycasterOf(Canvas canvas)
@@ -386,6 +385,7 @@ namespace UnityEngine.EventSystems
         static bool pressed;
         static float lastClickTime = -10f;
         static GameObject lastClick;
+        static int clicks;
 
         static EventSystem() { Host.Cleared += () => { pointer = null; pressed = false; lastClick = null; systems.Clear(); }; }
 
@@ -452,7 +452,7 @@ namespace UnityEngine.EventSystems
             var click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(over);
             if (down == null) down = click;
             float now = Time.unscaledTime;
-            e.clickCount = down != null && down == lastClick && now - lastClickTime < 0.3f ? e.clickCount + 1 : 1;
+            e.clickCount = clicks = down != null && down == lastClick && now - lastClickTime < 0.3f ? clicks + 1 : 1;
             e.pointerPress = down; e.rawPointerPress = over; e.pointerClick = click; e.clickTime = now;
             lastClick = down; lastClickTime = now;
             e.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(over);
@@ -511,14 +511,17 @@ namespace UnityEngine.EventSystems
             return over != null;
         }
 
-        /// <summary>Host input: the finger goes down on target (at its screen position or 'at'): enter, pointer down (bubbling), initialize potential drag. False, and nothing sent to it, when a raycast does not reach it.</summary>
+        // Host input. A GameObject target gets the events only where a raycast reaches it (see
+        // Unreachable), at its screen position or 'at'; a Vector2 alone acts on the topmost object a
+        // raycast hits there. Each returns whether something was reached; events are sent at once,
+        // frames run only where framesBetween asks.
+        /// <summary>Host input: finger down: enter, pointer down (bubbling), initialize potential drag.</summary>
         public static bool PointerDown(GameObject target, Vector2? at = null) => target != null && Act(Press, target, at);
-        /// <summary>Host input: the finger goes down at 'at' on the topmost object a raycast hits there.</summary>
         public static bool PointerDown(Vector2 at) => Act(Press, null, at);
-        /// <summary>Host input: the finger moves over target (or to 'at'): exit/enter, begin drag once past the drag threshold, drag.</summary>
+        /// <summary>Host input: finger moves: exit/enter, begin drag once past the drag threshold, drag.</summary>
         public static bool PointerMove(GameObject target, Vector2? at = null) => target != null && Act(Move, target, at);
         public static bool PointerMove(Vector2 at) => Act(Move, null, at);
-        /// <summary>Host input: the finger lifts over target (or at 'at'): pointer up to the pressed object, click when released over the pressed click handler, drop (bubbling) and end drag when dragging, exit.</summary>
+        /// <summary>Host input: finger up: pointer up to the pressed object, click if over its click handler, drop (bubbling) and end drag if dragging, exit.</summary>
         public static bool PointerUp(GameObject target, Vector2? at = null) => target != null && Act(Release, target, at);
         public static bool PointerUp(Vector2 at) => Act(Release, null, at);
         /// <summary>Host input: the finger lifts where it is, over the object it is over if a raycast still reaches it.</summary>

@@ -69,6 +69,7 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
+            InitSerialized(c, 0);
             if (c.owner.isAsset) return;
             if (Deferring) deferred.Add(c); else Awaken(c);
         }
@@ -318,6 +319,26 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if (!f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType) && (f.IsPublic || f.IsDefined(typeof(SerializeField), true) || f.DeclaringType.Assembly == typeof(Host).Assembly))
                         yield return f;
+        }
+
+        /// <summary>As Unity's serializer does, a serialized field is never null: strings are "", arrays and lists empty, serializable classes created.</summary>
+        static void InitSerialized(object obj, int depth)
+        {
+            if (depth > 7) return;
+            foreach (var f in SerializedFields(obj.GetType()))
+            {
+                if (f.GetValue(obj) != null || f.DeclaringType.Assembly == typeof(Host).Assembly) continue;
+                var t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(obj, "");
+                else if (t.IsArray && t.GetArrayRank() == 1) f.SetValue(obj, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsSerializable && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    var value = Activator.CreateInstance(t);
+                    InitSerialized(value, depth + 1);
+                    f.SetValue(obj, value);
+                }
+            }
         }
 
         static void CopyFields(object from, object to, Dictionary<object, object> map)
