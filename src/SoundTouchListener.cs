@@ -52,12 +52,12 @@ public class SoundTouchListener : Element, IPointerDownHandler, IPointerUpHandle
 
     public void SetOnTouchDown(bool value)
     {
-        onTouchDown = true;
+        onTouchDown = value;
     }
 
     public void SetOnTouchUp(bool value)
     {
-        onTouchDown = false;
+        onTouchUp = value;
     }
 
     public void OnPointerDown(PointerEventData eventData)

@@ -231,10 +231,10 @@ public class InventoryAndHintTests
         Host.Wait(0.4f);
         var poses = hints.Select(Pose).ToArray();
         Host.Wait(0.15f);
-        foreach (var hint in hints)
+        for (int i = 0; i < hints.Length; i++)
         {
-            Assert.True(hint.isPlaying && hint.gameObject.activeSelf, hint.name);
-            Assert.NotEqual(poses[System.Array.IndexOf(hints, hint)], Pose(hint));
+            Assert.True(hints[i].isPlaying && hints[i].gameObject.activeSelf, hints[i].name);
+            Assert.NotEqual(poses[i], Pose(hints[i]));
         }
         Assert.Equal(1f, hints[0].hintImage.color.a);
         Assert.InRange(hints[3].transform.localPosition.x, 101f, 400f);

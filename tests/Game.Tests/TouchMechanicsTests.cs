@@ -189,7 +189,6 @@ public class TouchMechanicsTests
             var go = Make<DragObject>("Piece", target.transform, new Vector2(-400, 0)).gameObject;
             piece = go.AddComponent<DragToTarget>();
             piece.distance = 30;
-            piece.onTrueAction = new UnityEvent();
             On(piece.onTrueAction, "T");
             Wire(go);
         });
@@ -267,13 +266,7 @@ public class TouchMechanicsTests
     public void Swipe2SidesListenerFiresTheSideOfALongEnoughSwipe()
     {
         Swipe2SidesListener door = null;
-        Level(t => door = Make<Swipe2SidesListener>("Door", t, default, s =>
-        {
-            s.side1Event = new UnityEvent();
-            s.side2Event = new UnityEvent();
-            On(s.side1Event, "L");
-            On(s.side2Event, "R");
-        }));
+        Level(t => door = Make<Swipe2SidesListener>("Door", t, default, s => { On(s.side1Event, "L"); On(s.side2Event, "R"); }));
         EventSystem.Drag(door.gameObject, new Vector2(-200, 0));
         EventSystem.Drag(door.gameObject, new Vector2(200, 30));
         EventSystem.Drag(door.gameObject, new Vector2(-25, 0));
@@ -476,6 +469,14 @@ public class TouchMechanicsTests
         Assert.False(Played("gong"));
         EventSystem.PointerUp();
         Assert.True(Played("gong"));
+        gong.SetOnTouchUp(false);
+        gong.SetOnTouchDown(true);
+        Host.Wait(0.2f);
+        EventSystem.PointerDown(gong.gameObject);
+        Assert.True(Played("gong"));
+        Host.Wait(0.2f);
+        EventSystem.PointerUp();
+        Assert.False(Played("gong"));
         EventSystem.PointerDown(knock.gameObject);
         Assert.True(Played("gameSimpleHit"));
     }
@@ -495,8 +496,6 @@ public class TouchMechanicsTests
             lamp.onSprite = new Sprite { name = "on" };
             lamp.offSprite = new Sprite { name = "off" };
             lamp.isTweening = true;
-            lamp.onEnableClick = new UnityEvent();
-            lamp.onDisableClick = new UnityEvent();
             On(lamp.onEnableClick, "+");
             On(lamp.onDisableClick, "-");
         });
