@@ -80,4 +80,13 @@ public static class PuzzleKit
         for (int i = 1; i < path.Length; i++) EventSystem.PointerMove(go, path[i]);
         EventSystem.PointerUp(go, path[path.Length - 1]);
     }
+
+    /// <summary>The finger turns a dial by degrees (counter-clockwise positive): down 40 units above its centre, along the arc, up.</summary>
+    public static void Turn(Component dial, float degrees)
+    {
+        Vector2 c = dial.transform.position;
+        var path = new Vector2[4];
+        for (int i = 0; i < 4; i++) path[i] = c + (Vector2)(Quaternion.Euler(0, 0, degrees * i / 3) * new Vector3(0, 40));
+        Pointer(dial.gameObject, path);
+    }
 }

@@ -15,13 +15,6 @@ public class PuzzleTests028To050
 
     static void Near(Vector2 expected, Vector3 actual) => Assert.True(Vector2.Distance(expected, actual) < 0.1f, actual + " is not " + expected);
 
-    /// <summary>The finger turns the dial by degrees: down 40 units above its centre, along the arc, up.</summary>
-    static void Turn(Component dial, float degrees)
-    {
-        Vector2 c = dial.transform.position;
-        PuzzleKit.Pointer(dial.gameObject, Enumerable.Range(0, 4).Select(i => c + (Vector2)(Quaternion.Euler(0, 0, degrees * i / 3) * new Vector3(0, 40))).ToArray());
-    }
-
     [Fact]
     public void Puzzle028TapsCellsToTheirTrueSprites()
     {
@@ -103,15 +96,15 @@ public class PuzzleTests028To050
         {
             // 3 → + → 4 or 2 → =
             cells = PuzzleKit.Grid<Cell030>("Cell", root, 5, 1, 120, (c, i) => { c.value = new[] { "3", "+", "4", "2", "=" }[i]; c.GetComponent<Image>().raycastTarget = false; });
-            int[][] near = { new[] { 1 }, new[] { 2, 3 }, new[] { 4 }, new[] { 4 }, new int[0] };
+            int[][] near = { new[] { 1 }, new[] { 0, 2, 3 }, new[] { 1, 4 }, new[] { 1, 4 }, new[] { 2, 3 } };
             for (int i = 0; i < 5; i++) cells[i].nearCells = near[i].Select(n => cells[n]).ToArray();
             var puzzle = PuzzleKit.Make<Puzzle030>("Puzzle", root, new Vector2(0, 300), p => { p.cells = cells; p.startCell = cells[0]; p.endCell = cells[4]; p.solutionValue = 7; p.lastOperator = ""; });
             exit = PuzzleKit.Exit(puzzle, root);
         });
         Assert.False(EventSystem.Tap(cells[2].gameObject));
         Tap(cells[1]); Tap(cells[3]);
-        Assert.False(EventSystem.Tap(cells[2].gameObject));
-        Tap(cells[4]);
+        Assert.False(EventSystem.Tap(cells[1].gameObject) || EventSystem.Tap(cells[2].gameObject));
+        Tap(cells[4]); // 3 + 2 = 5: the end cell pulses, then the path starts again from the 3
         Assert.False(exit.activeSelf);
         Host.Wait(1.3f);
         Tap(cells[1]); Tap(cells[2]); Tap(cells[4]);
@@ -124,7 +117,7 @@ public class PuzzleTests028To050
         Item031 mark = null; DragObject lens = null;
         PuzzleKit.Level(root =>
         {
-            lens = PuzzleKit.Make<DragObject>("Lens", root, new Vector2(300, 0));
+            lens = PuzzleKit.Make<DragObject>("Lens", root, new Vector2(100, 0));
             mark = PuzzleKit.Make<Item031>("Mark", root, default, m => m.lens = lens);
         });
         Assert.Equal(0f, mark.image.color.a);
@@ -153,10 +146,10 @@ public class PuzzleTests028To050
             exit = PuzzleKit.Exit(puzzle, root);
             puzzle.onTrueAction.AddPersistentListener(puzzle, "OnComplete");
         });
-        Turn(dials[0], 60); Turn(dials[1], 47); Turn(dials[2], -50);
+        PuzzleKit.Turn(dials[0], 60); PuzzleKit.Turn(dials[1], 47); PuzzleKit.Turn(dials[2], -50);
         Assert.Equal(50f, dials[2].rotation, 1);
         Assert.False(exit.activeSelf);
-        Turn(dials[2], -52);
+        PuzzleKit.Turn(dials[2], -52);
         Assert.True(exit.activeSelf);
         Host.Wait(0.6f);
         Assert.Equal(90f, dials[1].rotation, 1);
@@ -170,6 +163,7 @@ public class PuzzleTests028To050
         Vector2[][] layouts = { new[] { new Vector2(0, 0), new Vector2(100, 0) }, new[] { new Vector2(0, 100), new Vector2(100, 100) } };
         PuzzleKit.Level(root =>
         {
+            // A rejected drop asks GUIManager for the GUI camera.
             new GameObject("CanvasGUI").AddComponent<GUIController>().camera = new GameObject("Camera").AddComponent<Camera>();
             var field = PuzzleKit.Make<Image>("Field", root, new Vector2(50, 50)); field.rectTransform.sizeDelta = new Vector2(300, 300);
             pieces = Enumerable.Range(0, 2).Select(i => PuzzleKit.Make<Item034>("Piece" + i, root, default, p =>
@@ -183,6 +177,8 @@ public class PuzzleTests028To050
             });
             exit = PuzzleKit.Exit(puzzle, root);
         });
+        // Off every layout: rejected, and left where dropped. Then piece 0 on layout 0 and piece 1 on layout 1: each
+        // drop is accepted, but the layouts mix. Then piece 1 on layout 0.
         Assert.True(EventSystem.Drag(pieces[1].gameObject, new Vector2(-250, 0)));
         Assert.Equal(new Vector2(-250, 0), pieces[1].pos);
         EventSystem.Drag(pieces[0].gameObject, new Vector2(5, -4));
@@ -209,7 +205,7 @@ public class PuzzleTests028To050
             exit = PuzzleKit.Exit(puzzle, root);
         });
         Tap(move[2]); Host.Wait(0.4f);
-        Tap(move[1]); Host.Wait(0.4f);
+        Tap(move[1]); Host.Wait(0.4f); // blocked: the locked cell ahead of block 1, block 1 ahead of block 0
         Assert.Equal(new[] { cells[3].pos, cells[4].pos }, blocks.Select(b => b.pos));
         Assert.False(exit.activeSelf);
         Tap(move[0]); Host.Wait(0.4f);
@@ -230,7 +226,7 @@ public class PuzzleTests028To050
             for (int i = 0; i < 3; i++) cells[i].nearCells = new[] { i > 0 ? cells[i - 1] : null, i < 2 ? cells[i + 1] : null };
             exit = PuzzleKit.Exit(PuzzleKit.Make<Puzzle037>("Puzzle", root, new Vector2(0, 400), p => { p.cells = cells; p.items = items; p.cellsGroup = group; }), root);
         });
-        Tap(cells[0]); Tap(cells[1]); Tap(cells[2]);
+        Tap(cells[0]); Tap(cells[1]); Tap(cells[2]); // no empty neighbour; there; back
         Host.Wait(0.4f);
         Assert.Equal(new[] { cells[0].pos, cells[1].pos }, items.Select(it => it.pos));
         Assert.False(exit.activeSelf);
@@ -326,6 +322,7 @@ public class PuzzleTests028To050
             ring.ball = ball;
             exits = puzzles.Select(p => PuzzleKit.Exit(p, root)).ToArray();
         });
+        // Dragging the ball pulls it with physics on and the ring locked; turning the ring carries the ball and snaps to 90.
         var body = ball.GetComponent<Rigidbody2D>();
         EventSystem.PointerDown(ball.gameObject);
         EventSystem.PointerMove(ball.gameObject, new Vector2(50, -100));
@@ -336,7 +333,7 @@ public class PuzzleTests028To050
         EventSystem.PointerUp();
         Assert.False(body.simulated);
         Assert.True(ring.touchable);
-        Turn(ring, 100);
+        PuzzleKit.Turn(ring, 100);
         Host.Wait(0.4f);
         Assert.Equal(90f, ring.rotation, 1);
         Near(new Vector2(0, 50), ball.worldPos);
@@ -354,9 +351,9 @@ public class PuzzleTests028To050
             chains = Enumerable.Range(0, 2).Select(i => PuzzleKit.Make<Element>("Chain" + i, root, new Vector2(i * 300 - 150, 0))).ToArray();
             wheel = PuzzleKit.Make<Mover041>("Wheel", root, default, w => { w.chain1 = chains[0]; w.chain2 = chains[1]; });
         });
-        Turn(wheel, 50);
+        PuzzleKit.Turn(wheel, 50);
         Near(new Vector2(-150, 10), chains[0].pos); Near(new Vector2(150, -10), chains[1].pos);
-        Turn(wheel, -80);
+        PuzzleKit.Turn(wheel, -80);
         Near(new Vector2(-150, -6), chains[0].pos); Near(new Vector2(150, 6), chains[1].pos);
     }
 
@@ -382,7 +379,7 @@ public class PuzzleTests028To050
         bool Swipe(int cell, Vector2 dir) => EventSystem.Drag(cells[cell].gameObject, (Vector2)cells[cell].worldPos + dir * 100);
         Assert.Equal(new[] { 1f, 1, 0, 1, 0, 0 }, lines.Select(l => l.color.a));
         Assert.True(Swipe(6, Vector2.right));
-        Assert.False(Swipe(7, Vector2.left));
+        Assert.False(Swipe(7, Vector2.left)); // the grid is locked while the item slides
         Host.Wait(0.4f);
         Assert.Equal(new[] { 1f, 1, 0, 0, 0, 0 }, lines.Select(l => l.color.a));
         Assert.False(exit.activeSelf);
@@ -416,8 +413,8 @@ public class PuzzleTests028To050
         });
         void Stroke(params int[] path) => PuzzleKit.Pointer(grid.gameObject, path.Skip(1).SelectMany((c, i) =>
             Enumerable.Range(i == 0 ? 0 : 1, i == 0 ? 5 : 4).Select(k => Vector2.Lerp(cells[path[i]].pos, cells[c].pos, k / 4f))).ToArray());
-        Stroke(1, 2);
-        Stroke(0, 1);
+        Stroke(1, 2); // led by the last link
+        Stroke(0, 1); // from an empty cell: nothing
         Host.Wait(0.2f);
         Assert.Equal(new[] { cells[1].pos, cells[2].pos }, chain.Select(it => it.pos));
         Assert.False(exit.activeSelf);
@@ -483,12 +480,13 @@ public class PuzzleTests028To050
             int[] start = { 0, 1, 2, -1, 3 }, trueIds = { 3, 0, 1, 2, 9 };
             cells = Enumerable.Range(0, 5).Select(i => PuzzleKit.Make<Cell049>("Cell" + i, root, at[i], c =>
             {
-                c.startItem = start[i] < 0 ? null : items[start[i]]; c.trueId = trueIds[i]; c.nearCells = new Cell049[0];
+                c.startItem = start[i] < 0 ? null : items[start[i]]; c.trueId = trueIds[i];
             })).ToArray();
+            for (int i = 0; i < 4; i++) cells[i].nearCells = new[] { cells[4], cells[(i + 1) % 4] };
             cells[4].nearCells = cells.Take(4).ToArray();
             exit = PuzzleKit.Exit(PuzzleKit.Make<Puzzle049>("Puzzle", root, new Vector2(0, 400), p => p.cells = cells), root);
         });
-        Tap(cells[3]);
+        Tap(cells[3]); // empty: nothing
         Tap(cells[4]); Host.Wait(0.2f);
         Assert.Equal(new[] { cells[1].pos, cells[2].pos, cells[3].pos, cells[4].pos }, items.Select(it => it.pos));
         Assert.False(exit.activeSelf);
@@ -514,7 +512,7 @@ public class PuzzleTests028To050
             exit = PuzzleKit.Exit(PuzzleKit.Make<Puzzle050>("Puzzle", root, new Vector2(0, 400), p => p.cells = cells), root);
         });
         Tap(cells[1]); Host.Wait(0.2f);
-        Tap(cells[2]); Host.Wait(0.2f);
+        Tap(cells[2]); Host.Wait(0.2f); // dead end with the first cell left: it shows the error, then all reset
         Assert.Same(locked, cells[0].itemImage.sprite);
         Assert.False(exit.activeSelf);
         Host.Wait(1f);
