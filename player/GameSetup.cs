@@ -72,12 +72,12 @@ public static class GameSetup
         return go;
     }
 
-    /// <summary>Adds an Element of type T with its S2DAdapter filled from the object's components, as the S2D tools fill them in a prefab.</summary>
+    /// <summary>Adds an Element of type T; the Elements on the object share an S2DAdapter filled from its components, as the S2D tools fill it in a prefab.</summary>
     public static T Element<T>(GameObject go) where T : Element
     {
         var element = go.GetComponent<T>() ?? go.AddComponent<T>();
-        var adapter = element.adapter = go.GetComponent<S2DAdapter>() ?? go.AddComponent<S2DAdapter>();
-        adapter.element = element;
+        var adapter = go.GetComponent<S2DAdapter>() ?? go.AddComponent<S2DAdapter>();
+        adapter.element = go.GetComponent<Touchable>() ?? (Element)element;
         adapter.canvasRenderer = go.GetComponent<CanvasRenderer>();
         adapter.graphic = go.GetComponent<Graphic>();
         adapter.image = go.GetComponent<Image>();
@@ -86,6 +86,7 @@ public static class GameSetup
         adapter.events = go.GetComponent<Events>();
         adapter.animations = go.GetComponents<DOTweenAnimation>();
         adapter.animation = adapter.animations.FirstOrDefault();
+        foreach (var e in go.GetComponents<Element>()) e.adapter = adapter;
         return element;
     }
 

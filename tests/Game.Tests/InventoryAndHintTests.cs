@@ -42,13 +42,7 @@ public class InventoryAndHintTests
     }
 
     /// <summary>An inactive marker that the event activates, as a level wires an action's result.</summary>
-    static GameObject Marker(UnityEvent e, string name)
-    {
-        var go = GameSetup.Node(name, level);
-        go.SetActive(false);
-        e.AddPersistentListener(go, "SetActive", true);
-        return go;
-    }
+    static GameObject Marker(UnityEvent e, string name) => PuzzleKit.Opens(e, level, name);
 
     static InventorySlot Slot(int n) => Play.Find<InventorySlot>("CanvasGUI/GameScene/GUIPanel/Inventory/Slot" + n);
     static InventorySlot[] Slots => Enumerable.Range(1, 6).Select(Slot).ToArray();

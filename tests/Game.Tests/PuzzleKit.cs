@@ -33,19 +33,10 @@ public static class PuzzleKit
         return t;
     }
 
-    /// <summary>Links every Element on go to one S2DAdapter (its Touchable or first Element, graphic, image, group, audio).</summary>
-    public static S2DAdapter Wire(GameObject go)
+    /// <summary>Links every Element on go to one S2DAdapter, as the player's scene does.</summary>
+    public static void Wire(GameObject go)
     {
-        var a = go.GetComponent<S2DAdapter>() ?? go.AddComponent<S2DAdapter>();
-        a.element = go.GetComponent<Touchable>() ?? go.GetComponent<Element>();
-        a.graphic = go.GetComponent<Graphic>();
-        a.image = go.GetComponent<Image>();
-        a.canvasRenderer = go.GetComponent<CanvasRenderer>();
-        a.canvasGroup = go.GetComponent<CanvasGroup>();
-        a.audio = go.GetComponent<AudioSource>();
-        a.events = go.GetComponent<Events>();
-        foreach (var e in go.GetComponents<Element>()) e.adapter = a;
-        return a;
+        if (go.GetComponent<Element>()) GameSetup.Element<Element>(go);
     }
 
     /// <summary>cols x rows objects in row-major order, step apart (row 0 on top); set gets each one and its index.</summary>
