@@ -299,6 +299,7 @@ public static class GameSetup
         for (int i = 0; i < 6; i++)
         {
             var slot = Add<InventorySlot>("Slot" + (i + 1), panel.inventoryController.transform);
+            ((RectTransform)slot.transform).anchoredPosition = new Vector2(-250f + 100f * i, -400f);
             slot.gameObject.AddComponent<Image>();
             slot.slotLight = Add<Image>("Light", slot.transform);
             slot.slotContainerTransform = (RectTransform)Node("Container", slot.transform, typeof(Image)).transform;
@@ -416,10 +417,13 @@ public static class GameSetup
         stage.stageId = stageId;
         stage.bgSound = Clip(name + "_bg");
         var trigger = stage.exitTrigger = Node("ExitTrigger", go.transform, typeof(Image));
+        ((RectTransform)trigger.transform).anchoredPosition = new Vector2(300f, 0f);
         var entry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
         entry.callback.AddPersistentListener(stage, "OnClickExitTrigger");
         trigger.AddComponent<EventTrigger>().triggers.Add(entry);
-        Element<EntityListener>(trigger).enabled = false;
+        var keyListener = Element<EntityListener>(trigger);
+        keyListener.onAction.AddPersistentListener(stage, "OnClickExitTrigger");
+        keyListener.enabled = false;
         stage.door1 = Node("Door1", go.transform, typeof(Image));
         var door = stage.door1.AddComponent<DOTweenAnimation>();
         door.animationType = DOTweenAnimationType.LocalMove;

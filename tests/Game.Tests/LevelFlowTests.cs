@@ -61,6 +61,24 @@ public class LevelFlowTests
     }
 
     [Fact]
+    public void TheKeyDroppedOnTheExitOpensIt()
+    {
+        Play.Launch();
+        Play.Do("tap CanvasGUI/MenuPanel/MainMenuScene/NewGameButton");
+        var level = GameObject.Find(Container(1) + "Stage_01/Level_001");
+        InventoryItem key = null;
+        Host.Build(() => key = GameSetup.Element<InventoryItem>(GameSetup.Node("Key", level.transform, typeof(Image))));
+        level.GetComponent<LevelController>().ExitSetKey(key);
+        Play.Do("tap " + Container(1) + "Stage_01/ExitTrigger");
+        Assert.Equal(State.Open, LevelManager.Inst.GetLevel(1).state);
+        Play.Do("tap " + Container(1) + "Stage_01/Level_001/Key");
+        Host.Wait(0.5f);
+        Assert.True(Play.Do("drag CanvasGUI/GameScene/GUIPanel/Inventory/Slot1 " + Container(1) + "Stage_01/ExitTrigger"));
+        Assert.Equal(State.Completed, LevelManager.Inst.GetLevel(1).state);
+        Assert.False(InventoryManager.Inst.ContainsItem(key));
+    }
+
+    [Fact]
     public void InterstitialAfterLevel8RateUsAfterLevel10AndTheLastLevelClosesTheGame()
     {
         Play.NewRun();
