@@ -22,15 +22,13 @@ public class InventoryAndHintTests
         Host.Frame();
     }
 
-    /// <summary>An object with a rect at pos, blank Image art and the Element T wired to its S2DAdapter.</summary>
-    static T Make<T>(string name, Vector2 pos, Transform parent = null) where T : Element
-    {
-        var go = GameSetup.Node(name, parent ?? level, typeof(Image));
-        ((RectTransform)go.transform).anchoredPosition = pos;
-        ((RectTransform)go.transform).sizeDelta = new Vector2(100, 80);
-        go.GetComponent<Image>().sprite = new Sprite { name = name };
-        return GameSetup.Element<T>(go);
-    }
+    /// <summary>PuzzleKit.Make under the level, 100 x 80 with a sprite of its own name.</summary>
+    static T Make<T>(string name, Vector2 pos, Transform parent = null) where T : Element =>
+        PuzzleKit.Make<T>(name, parent ?? level, pos, t =>
+        {
+            t.rect.sizeDelta = new Vector2(100, 80);
+            t.GetComponent<Image>().sprite = new Sprite { name = name };
+        });
 
     static InventoryItem Item(string name, Vector2 pos) => Make<InventoryItem>(name, pos);
 

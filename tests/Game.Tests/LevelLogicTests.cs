@@ -32,15 +32,9 @@ public class LevelLogicTests
         Host.Frame();
     }
 
-    /// <summary>An object with a rect at pos, blank Image art, the given components and T; an Element gets its S2DAdapter filled.</summary>
-    static T Make<T>(string name, Vector2 pos = default, Transform parent = null, params Type[] types) where T : Component
-    {
-        var go = GameSetup.Node(name, parent ?? level, types.Prepend(typeof(Image)).ToArray());
-        ((RectTransform)go.transform).anchoredPosition = pos;
-        var t = go.GetComponent<T>() ?? go.AddComponent<T>();
-        if (t is Element) GameSetup.Element<Element>(go);
-        return t;
-    }
+    /// <summary>PuzzleKit.Make under the level, with the given components too.</summary>
+    static T Make<T>(string name, Vector2 pos = default, Transform parent = null, params Type[] types) where T : Component =>
+        PuzzleKit.Make<T>(name, parent ?? level, pos, t => { foreach (var type in types) t.gameObject.AddComponent(type); });
 
     /// <summary>A button on the level wired to target.method(arg) as the inspector wires it; the player taps it.</summary>
     static void Press(Object target, string method, object arg = null) =>
