@@ -76,9 +76,9 @@ public class Puzzle045 : ConditionBase {
 		// The tail's old cell is emptied.
 		prevCell.item = null;
 
-		CheckCondition ();
-
 		// The head is now in the target cell, so dragging continues from there.
 		curentCell = targetCell;
+
+		CheckCondition ();
 	}
 }

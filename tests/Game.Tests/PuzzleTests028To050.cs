@@ -418,7 +418,7 @@ public class PuzzleTests028To050
         Host.Wait(0.2f);
         Assert.Equal(new[] { cells[1].pos, cells[2].pos }, chain.Select(it => it.pos));
         Assert.False(exit.activeSelf);
-        Stroke(1, 4, 5);
+        Stroke(1, 4, 5, 2); // solved on cell 5: the rest of the stroke moves nothing
         Host.Wait(0.2f);
         Assert.Equal(new[] { cells[5].pos, cells[4].pos }, chain.Select(it => it.pos));
         Assert.True(exit.activeSelf);
