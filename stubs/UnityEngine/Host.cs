@@ -161,7 +161,6 @@ namespace UnityEngine
         // ---- Invoke ----
         internal static void AddInvoke(MonoBehaviour b, string m, float t, float repeat) => invokes.Add((b, m, Time.time + t, repeat));
         internal static void CancelInvoke(MonoBehaviour b, string m) => invokes.RemoveAll(i => i.target == b && (m == null || i.method == m));
-        internal static bool IsInvoking(MonoBehaviour b, string m) => invokes.Any(i => i.target == b && i.method == m);
         static void RunInvokes()
         {
             foreach (var inv in invokes.OrderBy(i => i.time).ToList())
