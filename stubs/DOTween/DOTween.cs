@@ -75,7 +75,6 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        public static readonly string Version = "1.1.640 (stand-in)";
         /// <summary>Exceptions in callbacks and missing targets are logged and the tween killed, not thrown.</summary>
         public static bool useSafeMode = true;
         public static LogBehaviour logBehaviour = LogBehaviour.Default;
@@ -93,7 +92,6 @@ namespace DG.Tweening
 
         sealed class Initializer : IDOTweenInit
         {
-            public IDOTweenInit SetCapacity(int tweenersCapacity, int sequencesCapacity) => this;
         }
 
         public static IDOTweenInit Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
@@ -119,13 +117,6 @@ namespace DG.Tweening
             => new TweenerCore<Color, Color, ColorOptions>(TweenManager.colorPlugin, getter, setter, endValue, duration);
         public static TweenerCore<Quaternion, Vector3, QuaternionOptions> To(DOGetter<Quaternion> getter, DOSetter<Quaternion> setter, Vector3 endValue, float duration)
             => new TweenerCore<Quaternion, Vector3, QuaternionOptions>(TweenManager.quaternionPlugin, getter, setter, endValue, duration);
-
-        /// <summary>A virtual tween: calls setter with a float going from startValue to endValue.</summary>
-        public static Tweener To(DOSetter<float> setter, float startValue, float endValue, float duration)
-        {
-            float v = startValue;
-            return To(() => v, x => { v = x; setter(x); }, endValue, duration);
-        }
 
         /// <summary>Tweens only the alpha of a color.</summary>
         public static TweenerCore<Color, Color, ColorOptions> ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
@@ -158,8 +149,6 @@ namespace DG.Tweening
         static bool KillOne(Tween t, bool complete) { t.DoKill(complete); return true; }
 
         public static int Kill(object targetOrId, bool complete = false) => Each(t => Is(t, targetOrId), t => KillOne(t, complete));
-        public static int Kill(object target, object id, bool complete = false) => Each(t => Is(t, target, id), t => KillOne(t, complete));
-        public static int KillAll(bool complete = false) => Each(t => true, t => KillOne(t, complete));
 
         /// <summary>Kills every tween without callbacks (the host calls it when it clears all objects).</summary>
         public static void Clear(bool destroy = false)
@@ -169,25 +158,14 @@ namespace DG.Tweening
 
         public static int Play(object targetOrId) => Each(t => Is(t, targetOrId), t => t.DoPlay());
         public static int Play(object target, object id) => Each(t => Is(t, target, id), t => t.DoPlay());
-        public static int Pause(object targetOrId) => Each(t => Is(t, targetOrId), t => t.DoPause());
-        public static int TogglePause(object targetOrId) => Each(t => Is(t, targetOrId), t => t.isPlaying ? t.DoPause() : t.DoPlay());
         public static int PlayBackwards(object targetOrId) => Each(t => Is(t, targetOrId), t => t.DoPlayBackwards());
-        public static int PlayBackwards(object target, object id) => Each(t => Is(t, target, id), t => t.DoPlayBackwards());
-        public static int PlayForward(object targetOrId) => Each(t => Is(t, targetOrId), t => t.DoPlayForward());
-        public static int PlayForward(object target, object id) => Each(t => Is(t, target, id), t => t.DoPlayForward());
         public static int Restart(object targetOrId, bool includeDelay = true, float changeDelayTo = -1)
             => Each(t => Is(t, targetOrId), t => t.DoRestart(includeDelay, changeDelayTo));
-        public static int Restart(object target, object id, bool includeDelay = true, float changeDelayTo = -1)
-            => Each(t => Is(t, target, id), t => t.DoRestart(includeDelay, changeDelayTo));
-        public static int Rewind(object targetOrId, bool includeDelay = true) => Each(t => Is(t, targetOrId), t => t.DoRewind(includeDelay));
-        public static int Complete(object targetOrId, bool withCallbacks = false) => Each(t => Is(t, targetOrId), t => t.DoComplete(withCallbacks));
 
         /// <summary>True if a live tween has this target or id (a completed tween about to be auto-killed does not count).</summary>
         public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
             => Each(t => Is(t, targetOrId) && (!t.isComplete || !t.autoKill) && (!alsoCheckIfIsPlaying || t.isPlaying), t => true) > 0;
 
-        /// <summary>The live tweens with this id, or null when there are none.</summary>
-        public static List<Tween> TweensById(object id, bool playingOnly = false) => List(t => id != null && id.Equals(t.id) && (!playingOnly || t.isPlaying));
         /// <summary>The live tweens with this target, or null when there are none.</summary>
         public static List<Tween> TweensByTarget(object target, bool playingOnly = false) => List(t => target != null && target.Equals(t.target) && (!playingOnly || t.isPlaying));
     }

@@ -40,16 +40,6 @@ namespace DG.Tweening
             t.customEase = null;
             return t;
         }
-        public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
-        {
-            if (Settable(t)) { SetEase(t, ease); t.easeOvershootOrAmplitude = overshoot; }
-            return t;
-        }
-        public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween
-        {
-            if (Settable(t)) { SetEase(t, ease); t.easeOvershootOrAmplitude = amplitude; t.easePeriod = period; }
-            return t;
-        }
         /// <summary>The curve's time runs over the tween's duration, scaled to the curve's last key.</summary>
         public static T SetEase<T>(this T t, AnimationCurve animCurve) where T : Tween
         {
@@ -69,12 +59,8 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetRecyclable<T>(this T t) where T : Tween => t;
-        public static T SetRecyclable<T>(this T t, bool recyclable) where T : Tween => t;
-
         /// <summary>Independent update runs on unscaled time; every update type runs on the engine's one tick.</summary>
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (Settable(t)) t.isIndependentUpdate = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween => SetUpdate(t, isIndependentUpdate);
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
@@ -94,7 +80,6 @@ namespace DG.Tweening
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (Settable(t)) t.onStart = action; return t; }
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (Settable(t)) t.onPlay = action; return t; }
-        public static T OnPause<T>(this T t, TweenCallback action) where T : Tween { if (Settable(t)) t.onPause = action; return t; }
         public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { if (Settable(t)) t.onRewind = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (Settable(t)) t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (Settable(t)) t.onStepComplete = action; return t; }
@@ -112,14 +97,12 @@ namespace DG.Tweening
         // ---- Sequences ----
 
         public static Sequence Append(this Sequence s, Tween t) { if (s != null && s.CanAdd(t)) s.DoInsert(s.duration, t); return s; }
-        public static Sequence Prepend(this Sequence s, Tween t) { if (s != null && s.CanAdd(t)) s.DoPrepend(t); return s; }
         /// <summary>Inserts at the position of the last tween appended, prepended or inserted.</summary>
         public static Sequence Join(this Sequence s, Tween t) { if (s != null && s.CanAdd(t)) s.DoInsert(s.LastInsertTime, t); return s; }
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) { if (s != null && s.CanAdd(t)) s.DoInsert(atPosition, t); return s; }
         public static Sequence AppendInterval(this Sequence s, float interval) { if (Unlocked(s)) s.DoAppendInterval(interval); return s; }
         public static Sequence PrependInterval(this Sequence s, float interval) { if (Unlocked(s)) s.DoPrependInterval(interval); return s; }
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { if (Unlocked(s) && callback != null) s.DoInsertCallback(s.duration, callback); return s; }
-        public static Sequence PrependCallback(this Sequence s, TweenCallback callback) { if (Unlocked(s) && callback != null) s.DoInsertCallback(0, callback); return s; }
         public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) { if (Unlocked(s) && callback != null) s.DoInsertCallback(atPosition, callback); return s; }
     }
 
@@ -135,33 +118,17 @@ namespace DG.Tweening
 
         public static T Play<T>(this T t) where T : Tween { if (Valid(t)) t.DoPlay(); return t; }
         public static T Pause<T>(this T t) where T : Tween { if (Valid(t)) t.DoPause(); return t; }
-        public static void TogglePause(this Tween t) { if (!Valid(t)) return; if (t.isPlaying) t.DoPause(); else t.DoPlay(); }
         public static void PlayBackwards(this Tween t) { if (Valid(t)) t.DoPlayBackwards(); }
-        public static void PlayForward(this Tween t) { if (Valid(t)) t.DoPlayForward(); }
         public static void Restart(this Tween t, bool includeDelay = true, float changeDelayTo = -1) { if (Valid(t)) t.DoRestart(includeDelay, changeDelayTo); }
         public static void Rewind(this Tween t, bool includeDelay = true) { if (Valid(t)) t.DoRewind(includeDelay); }
         public static void Complete(this Tween t) => Complete(t, false);
         public static void Complete(this Tween t, bool withCallbacks) { if (Valid(t)) t.DoComplete(withCallbacks); }
         public static void Kill(this Tween t, bool complete = false) { if (Valid(t)) t.DoKill(complete); }
-        public static void Goto(this Tween t, float to, bool andPlay = false) { if (Valid(t)) t.DoGoto(to, andPlay); }
         /// <summary>Reads the start values now instead of when the tween first plays.</summary>
         public static void ForceInit(this Tween t) { if (Valid(t)) t.DoForceInit(); }
 
         public static bool IsActive(this Tween t) => t != null && t.active;
         public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
-        public static bool IsComplete(this Tween t) => t != null && t.active && t.isComplete;
-        public static bool IsBackwards(this Tween t) => t != null && t.active && t.isBackwards;
         public static bool IsInitialized(this Tween t) => t != null && t.active && t.startupDone;
-        public static int CompletedLoops(this Tween t) => IsActive(t) ? t.completedLoops : 0;
-        public static int Loops(this Tween t) => IsActive(t) ? t.loops : 0;
-        public static float Delay(this Tween t) => IsActive(t) ? t.delay : 0;
-        public static float Duration(this Tween t, bool includeLoops = true) => !IsActive(t) ? 0 : includeLoops ? t.fullDuration : t.duration;
-        public static float Elapsed(this Tween t, bool includeLoops = true) => !IsActive(t) ? 0 : includeLoops ? t.fullElapsed : t.position;
-        public static float ElapsedPercentage(this Tween t, bool includeLoops = true)
-        {
-            if (!IsActive(t)) return 0;
-            if (t.duration <= 0) return 1;
-            return includeLoops && t.loops >= 0 ? t.fullElapsed / t.fullDuration : t.position / t.duration;
-        }
     }
 }

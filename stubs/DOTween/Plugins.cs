@@ -8,23 +8,18 @@ using UnityEngine;
 
 namespace DG.Tweening.Plugins.Options
 {
-    public interface IPlugOptions { void Reset(); }
+    public interface IPlugOptions { }
 
-    public struct NoOptions : IPlugOptions { public void Reset() { } }
-    public struct FloatOptions : IPlugOptions { public bool snapping; public void Reset() { snapping = false; } }
+    public struct FloatOptions : IPlugOptions { public bool snapping; }
     public struct VectorOptions : IPlugOptions
     {
         public AxisConstraint axisConstraint;
         public bool snapping;
-        public void Reset() { axisConstraint = AxisConstraint.None; snapping = false; }
     }
-    public struct ColorOptions : IPlugOptions { public bool alphaOnly; public void Reset() { alphaOnly = false; } }
+    public struct ColorOptions : IPlugOptions { public bool alphaOnly; }
     public struct QuaternionOptions : IPlugOptions
     {
         public RotateMode rotateMode;
-        public AxisConstraint axisConstraint;
-        public Vector3 up;
-        public void Reset() { rotateMode = RotateMode.Fast; axisConstraint = AxisConstraint.None; up = Vector3.zero; }
     }
 }
 

@@ -1,6 +1,6 @@
 // Stand-in replacement for DOTween (Demigiant), written for this project: the DO shortcuts that
 // tween an engine object's property (Transform, RectTransform, UI Graphic/Image/Text, CanvasGroup,
-// SpriteRenderer, AudioSource, Material, Camera) and the per-target controls (DOKill, DOPlay ...).
+// SpriteRenderer, AudioSource) and the per-target control DOKill.
 // Each tween's target is the object, so DOTween.Kill(target), TweensByTarget and DOKill find it.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -62,8 +62,6 @@ namespace DG.Tweening
             => V3(target, () => target.position, x => target.position = x, endValue, duration, snapping);
         public static V3Tween DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
             => V3(target, () => target.position, x => target.position = x, new Vector3(endValue, 0, 0), duration, snapping, AxisConstraint.X);
-        public static V3Tween DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
-            => V3(target, () => target.position, x => target.position = x, new Vector3(0, endValue, 0), duration, snapping, AxisConstraint.Y);
         public static V3Tween DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
             => V3(target, () => target.localPosition, x => target.localPosition = x, endValue, duration, snapping);
         public static V3Tween DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
@@ -79,7 +77,7 @@ namespace DG.Tweening
         public static V3Tween DOScale(this Transform target, float endValue, float duration)
             => V3(target, () => target.localScale, x => target.localScale = x, new Vector3(endValue, endValue, endValue), duration, false);
 
-        // ---- SpriteRenderer, AudioSource, Material, Camera ----
+        // ---- SpriteRenderer, AudioSource ----
 
         public static CTween DOColor(this SpriteRenderer target, Color endValue, float duration)
             => C(target, () => target.color, x => target.color = x, endValue, duration);
@@ -87,23 +85,10 @@ namespace DG.Tweening
             => Alpha(target, () => target.color, x => target.color = x, endValue, duration);
         public static FTween DOFade(this AudioSource target, float endValue, float duration)
             => F(target, () => target.volume, x => target.volume = x, endValue < 0 ? 0 : endValue > 1 ? 1 : endValue, duration);
-        public static CTween DOColor(this Material target, Color endValue, float duration)
-            => C(target, () => target.color, x => target.color = x, endValue, duration);
-        public static CTween DOFade(this Material target, float endValue, float duration)
-            => Alpha(target, () => target.color, x => target.color = x, endValue, duration);
-        public static FTween DOOrthoSize(this Camera target, float endValue, float duration)
-            => F(target, () => target.orthographicSize, x => target.orthographicSize = x, endValue, duration);
 
         // ---- Controls of every tween with this target ----
 
         public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
-        public static int DOComplete(this Component target, bool withCallbacks = false) => DOTween.Complete(target, withCallbacks);
-        public static int DOPause(this Component target) => DOTween.Pause(target);
-        public static int DOPlay(this Component target) => DOTween.Play(target);
-        public static int DOPlayBackwards(this Component target) => DOTween.PlayBackwards(target);
-        public static int DOPlayForward(this Component target) => DOTween.PlayForward(target);
-        public static int DORestart(this Component target, bool includeDelay = true) => DOTween.Restart(target, includeDelay);
-        public static int DORewind(this Component target, bool includeDelay = true) => DOTween.Rewind(target, includeDelay);
     }
 
     /// <summary>The UI shortcuts (DOTween's 4.6 module).</summary>
@@ -115,17 +100,9 @@ namespace DG.Tweening
             => ShortcutExtensions.C(target, () => target.color, x => target.color = x, endValue, duration);
         public static CTween DOFade(this Graphic target, float endValue, float duration)
             => ShortcutExtensions.Alpha(target, () => target.color, x => target.color = x, endValue, duration);
-        public static FTween DOFillAmount(this Image target, float endValue, float duration)
-            => ShortcutExtensions.F(target, () => target.fillAmount, x => target.fillAmount = x, endValue < 0 ? 0 : endValue > 1 ? 1 : endValue, duration);
 
         public static V2Tween DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
             => V2(target, () => target.anchoredPosition, x => target.anchoredPosition = x, endValue, duration, snapping);
-        public static V2Tween DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
-            => V2(target, () => target.anchoredPosition, x => target.anchoredPosition = x, new Vector2(endValue, 0), duration, snapping, AxisConstraint.X);
-        public static V2Tween DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
-            => V2(target, () => target.anchoredPosition, x => target.anchoredPosition = x, new Vector2(0, endValue), duration, snapping, AxisConstraint.Y);
-        public static V3Tween DOAnchorPos3D(this RectTransform target, Vector3 endValue, float duration, bool snapping = false)
-            => ShortcutExtensions.V3(target, () => target.anchoredPosition3D, x => target.anchoredPosition3D = x, endValue, duration, snapping);
         public static V2Tween DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
             => V2(target, () => target.sizeDelta, x => target.sizeDelta = x, endValue, duration, snapping);
 

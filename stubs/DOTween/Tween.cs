@@ -35,7 +35,6 @@ namespace DG.Tweening
         internal EaseFunction customEase;
         internal bool autoKill = DOTween.defaultAutoKill, isFrom, isPlaying, isComplete, startupDone, creationLocked,
             delayComplete = true, isSequenced, isIndependentUpdate;
-        internal Sequence sequenceParent;
 
         internal float fullDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
         internal float fullElapsed => isComplete ? fullDuration : completedLoops * duration + position;
@@ -171,14 +170,6 @@ namespace DG.Tweening
             return DoPlay();
         }
 
-        internal bool DoPlayForward()
-        {
-            if (!Controllable) return false;
-            if (isComplete) { isBackwards = false; isPlaying = false; return false; }
-            if (isBackwards) { isBackwards = false; DoPlay(); return true; }
-            return DoPlay();
-        }
-
         internal bool DoRewind(bool includeDelay = true)
         {
             if (!Controllable) return false;
@@ -229,13 +220,6 @@ namespace DG.Tweening
             TweenManager.Despawn(this);
         }
 
-        internal void DoGoto(float to, bool andPlay)
-        {
-            if (!Controllable) return;
-            if (to < 0) to = 0;
-            if (GotoElapsed(Math.Min(to, fullDuration), UpdateMode.Goto, andPlay)) TweenManager.Despawn(this);
-        }
-
         internal void DoForceInit()
         {
             if (!Controllable || startupDone) return;
@@ -250,10 +234,6 @@ namespace DG.Tweening
 
         internal Tweener() { TweenManager.AddActiveTween(this); }
 
-        public abstract Tweener ChangeStartValue(object newStartValue, float newDuration = -1);
-        public abstract Tweener ChangeEndValue(object newEndValue, float newDuration = -1, bool snapStartValue = false);
-        public abstract Tweener ChangeEndValue(object newEndValue, bool snapStartValue);
-        public abstract Tweener ChangeValues(object newStartValue, object newEndValue, float newDuration = -1);
         /// <summary>Makes the current value the end and the given end the start, and applies it now.</summary>
         internal abstract void SetFrom(bool relative);
     }
@@ -291,7 +271,6 @@ namespace DG.Tweening
             atPosition += t.delay;
             lastTweenInsertTime = atPosition;
             t.isSequenced = t.creationLocked = true;
-            t.sequenceParent = this;
             if (t.loops < 0) t.loops = 1;
             t.autoKill = false;
             t.delay = t.elapsedDelay = 0;
@@ -303,13 +282,6 @@ namespace DG.Tweening
         }
 
         internal float LastInsertTime => lastTweenInsertTime;
-
-        internal void DoPrepend(Tween t)
-        {
-            if (t.loops < 0) t.loops = 1;
-            Shift(t.delay + t.duration * t.loops);
-            DoInsert(0, t);
-        }
 
         internal void DoAppendInterval(float interval) { duration += interval; }
         internal void DoPrependInterval(float interval) { Shift(interval); }
@@ -477,30 +449,10 @@ namespace DG.Tweening.Core
             return false;
         }
 
-        public override Tweener ChangeStartValue(object newStartValue, float newDuration = -1)
+        public Tweener ChangeStartValue(object newStartValue, float newDuration = -1)
         {
             if (!active || isSequenced || !Convert(newStartValue, out T2 v)) return this;
             return ChangeValues(v, endValue, newDuration, false);
-        }
-
-        public override Tweener ChangeEndValue(object newEndValue, bool snapStartValue) => ChangeEndValue(newEndValue, -1, snapStartValue);
-
-        public override Tweener ChangeEndValue(object newEndValue, float newDuration = -1, bool snapStartValue = false)
-        {
-            if (!active || isSequenced || !Convert(newEndValue, out T2 v)) return this;
-            if (newDuration > 0) duration = newDuration;
-            if (!startupDone && !Startup()) { TweenManager.Despawn(this); return this; }
-            if (snapStartValue && !Safely(() => startValue = tweenPlugin.ConvertToStartValue(this, getter()), "startup")) { TweenManager.Despawn(this); return this; }
-            endValue = v;
-            tweenPlugin.SetChangeValue(this);
-            if (Goto(position, completedLoops, UpdateMode.Goto)) TweenManager.Despawn(this);
-            return this;
-        }
-
-        public override Tweener ChangeValues(object newStartValue, object newEndValue, float newDuration = -1)
-        {
-            if (!active || isSequenced || !Convert(newStartValue, out T2 s) || !Convert(newEndValue, out T2 e)) return this;
-            return ChangeValues(s, e, newDuration, true);
         }
 
         Tweener ChangeValues(T2 start, T2 end, float newDuration, bool setEnd)

@@ -58,7 +58,7 @@ namespace AppodealAds.Unity.Api
         public const int BANNER_BOTTOM = 8;
         public const int REWARDED_VIDEO = 128;
 
-        public enum LogLevel { None, Debug, Verbose }
+        public enum LogLevel { Debug }
 
         /// <summary>Every line printed, for tests to read.</summary>
         public static readonly List<string> Logged = new List<string>();

@@ -23,27 +23,16 @@ namespace UnityEngine.EventSystems
 
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-        public virtual void Reset() => m_Used = false;
-        public virtual void Use() => m_Used = true;
-        public virtual bool used => m_Used;
     }
 
     public class BaseEventData : AbstractEventData
     {
-        readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public EventSystem eventSystem => m_EventSystem;
-        public GameObject selectedObject
-        {
-            get => m_EventSystem?.currentSelectedGameObject;
-            set => m_EventSystem?.SetSelectedGameObject(value, this);
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public enum InputButton { Left = 0 }
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
@@ -75,16 +64,12 @@ namespace UnityEngine.EventSystems
     {
         public GameObject gameObject;
         public BaseRaycaster module;
-        public float distance;
         public float index;
         public int depth;
-        public int sortingLayer;
         public int sortingOrder;
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;
-        public bool isValid => module != null || gameObject != null;
-        public void Clear() => this = default;
     }
 
     public interface IEventSystemHandler { }
@@ -156,8 +141,8 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6, Scroll = 7,
-        UpdateSelected = 8, Select = 9, Deselect = 10, Move = 11, InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14, Submit = 15, Cancel = 16
+        PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, Drop = 6,
+        InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14
     }
 
     /// <summary>Runs its entries for each event it gets; like Unity's, it handles every pointer event type, so they stop bubbling here.</summary>
@@ -176,14 +161,6 @@ namespace UnityEngine.EventSystems
         [SerializeField] List<Entry> m_Delegates;
 
         public List<Entry> triggers { get => m_Delegates ?? (m_Delegates = new List<Entry>()); set => m_Delegates = value; }
-
-        /// <summary>For the scene builder: adds an entry for the event type and returns its callback to wire.</summary>
-        public TriggerEvent AddEntry(EventTriggerType id)
-        {
-            var e = new Entry { eventID = id };
-            triggers.Add(e);
-            return e.callback;
-        }
 
         void Run(EventTriggerType id, BaseEventData eventData)
         {
@@ -220,10 +197,8 @@ namespace UnityEngine.EventSystems
         }
 
         public int pixelDragThreshold = 10;
-        public bool sendNavigationEvents = true;
         public GameObject firstSelectedGameObject;
         GameObject selected;
-        public GameObject currentSelectedGameObject => selected;
         public bool alreadySelecting { get; private set; }
 
         protected override void OnEnable() { if (!systems.Contains(this)) systems.Add(this); }
@@ -238,10 +213,6 @@ namespace UnityEngine.EventSystems
             this.selected = selected;
             alreadySelecting = false;
         }
-
-        /// <summary>True while the host's pointer is over an object a raycast reaches.</summary>
-        public bool IsPointerOverGameObject() => pointer != null && pointer.pointerEnter != null;
-        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
 
         /// <summary>All objects under eventData.position that a raycast reaches, topmost first (UI first, then 2D colliders outside canvases).</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
@@ -351,7 +322,6 @@ namespace UnityEngine.EventSystems
         /// its ancestors passes IsRaycastLocationValid(screen position, camera). Occlusion by other
         /// objects is not considered.
         /// </summary>
-        public static string Unreachable(GameObject target) => Unreachable(target, ScreenPositionOf(target));
         public static string Unreachable(GameObject target, Vector2 sp)
         {
             if (target == null) return "no target";
@@ -388,9 +358,6 @@ namespace UnityEngine.EventSystems
         static int clicks;
 
         static EventSystem() { Host.Cleared += () => { pointer = null; pressed = false; lastClick = null; systems.Clear(); }; }
-
-        /// <summary>The host's pointer as the last input left it (null before any).</summary>
-        public static PointerEventData Pointer => pointer;
 
         static bool Ready()
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Events): UnityAction delegates and UnityEvent with
+// Stand-in for the Unity engine (UnityEngine.Events): the UnityAction delegate and UnityEvent with
 // persistent listeners (the inspector's wiring, kept as serialized data that Instantiate copies)
 // called by reflection, and runtime listeners (AddListener, not copied by Instantiate).
 using System;
@@ -10,13 +10,9 @@ using System.Runtime.ExceptionServices;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
     /// <summary>EventDefined: the event's own argument; Void: no argument; the others: the stored argument.</summary>
     public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
-    public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
 
     /// <summary>One listener wired in the inspector: a target object, a public method name and its argument.</summary>
     [Serializable]
@@ -30,11 +26,6 @@ namespace UnityEngine.Events
         [SerializeField] internal float m_FloatArgument;
         [SerializeField] internal string m_StringArgument;
         [SerializeField] internal bool m_BoolArgument;
-        [SerializeField] internal UnityEventCallState m_CallState = UnityEventCallState.RuntimeOnly;
-
-        public Object target => m_Target;
-        public string methodName => m_MethodName;
-        public PersistentListenerMode mode => m_Mode;
 
         internal object Argument
         {
@@ -62,7 +53,7 @@ namespace UnityEngine.Events
 
         internal void Invoke(Type[] eventArgTypes, object[] eventArgs)
         {
-            if (m_CallState == UnityEventCallState.Off || m_Target == null || string.IsNullOrEmpty(m_MethodName)) return;
+            if (m_Target == null || string.IsNullOrEmpty(m_MethodName)) return;
             object[] args;
             Type[] types;
             switch (m_Mode)
@@ -103,10 +94,6 @@ namespace UnityEngine.Events
         protected abstract Type[] ArgumentTypes { get; }
 
         public int GetPersistentEventCount() => Persistent.Count;
-        public Object GetPersistentTarget(int index) => index >= 0 && index < Persistent.Count ? Persistent[index].m_Target : null;
-        public string GetPersistentMethodName(int index) => index >= 0 && index < Persistent.Count ? Persistent[index].m_MethodName : null;
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { if (index >= 0 && index < Persistent.Count) Persistent[index].m_CallState = state; }
-        public void RemoveAllListeners() => Runtime.Clear();
 
         /// <summary>
         /// For the scene builder (the player, tests): wires a listener as the inspector does. The method is
@@ -135,10 +122,7 @@ namespace UnityEngine.Events
             return call;
         }
 
-        public void RemovePersistentListener(int index) => Persistent.RemoveAt(index);
-
         protected void AddCall(Delegate d) { if (d != null) Runtime.Add(d); }
-        protected void RemoveCall(Delegate d) => Runtime.RemoveAll(x => x.Equals(d));
 
         /// <summary>Calls the persistent listeners, then the runtime ones, as listed when Invoke began.</summary>
         protected void InvokeAll(object[] args)
@@ -162,7 +146,6 @@ namespace UnityEngine.Events
     {
         protected override Type[] ArgumentTypes => Type.EmptyTypes;
         public void AddListener(UnityAction call) => AddCall(call);
-        public void RemoveListener(UnityAction call) => RemoveCall(call);
         public void Invoke() => InvokeAll(new object[0]);
     }
 
@@ -170,17 +153,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         protected override Type[] ArgumentTypes => new[] { typeof(T0) };
-        public void AddListener(UnityAction<T0> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
         public void Invoke(T0 arg0) => InvokeAll(new object[] { arg0 });
-    }
-
-    [Serializable]
-    public abstract class UnityEvent<T0, T1> : UnityEventBase
-    {
-        protected override Type[] ArgumentTypes => new[] { typeof(T0), typeof(T1) };
-        public void AddListener(UnityAction<T0, T1> call) => AddCall(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => RemoveCall(call);
-        public void Invoke(T0 arg0, T1 arg1) => InvokeAll(new object[] { arg0, arg1 });
     }
 }
