@@ -318,10 +318,6 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    // Sorts a group of renderers together; here its settings are state only.
-    public class SortingGroup : Behaviour
-    {
-        public string sortingLayerName = "Default";
-        public int sortingLayerID, sortingOrder;
-    }
+    // Sorts a group of renderers together; here nothing sets it: src names only its namespace.
+    public class SortingGroup : Behaviour { }
 }

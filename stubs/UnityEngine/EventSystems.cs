@@ -183,8 +183,6 @@ namespace UnityEngine.EventSystems
     public abstract class BaseRaycaster : UIBehaviour
     {
         public abstract Camera eventCamera { get; }
-        public virtual int sortOrderPriority => int.MinValue;
-        public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
     }
 
     public class EventSystem : UIBehaviour

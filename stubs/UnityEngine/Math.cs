@@ -20,7 +20,6 @@ namespace UnityEngine
         public static int Abs(int value) => Math.Abs(value);
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
         public static float Floor(float f) => MathF.Floor(f);
         // Round and RoundToInt round half to even, as Unity does: 2.5 gives 2, 3.5 gives 4.
         public static float Round(float f) => MathF.Round(f);
@@ -60,11 +59,6 @@ namespace UnityEngine
         public float x, y;
 
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public float this[int index]
-        {
-            get => index switch { 0 => x, 1 => y, _ => throw Fmt.Index("Vector2") };
-            set { if (index == 0) x = value; else if (index == 1) y = value; else throw Fmt.Index("Vector2"); }
-        }
 
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
@@ -385,8 +379,6 @@ namespace UnityEngine
         Vector3 m_Center, m_Extents;
 
         public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Extents = size * 0.5f; }
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public Vector3 size { get => m_Extents * 2f; set => m_Extents = value * 0.5f; }
         public Vector3 min { get => m_Center - m_Extents; set => SetMinMax(value, max); }
         public Vector3 max { get => m_Center + m_Extents; set => SetMinMax(min, value); }
 

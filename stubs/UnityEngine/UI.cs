@@ -90,13 +90,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Material(Shader shader) { name = shader != null ? shader.name : ""; }
-
-        T Get<T>(string key, T fallback) => props.TryGetValue(key, out var v) && v is T t ? t : fallback;
-        public void SetColor(string name, Color value) => props[name] = value;
-        public Color GetColor(string name) => Get(name, name == "_Color" ? Color.white : new Color(0f, 0f, 0f, 0f));
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
     }
 
     public class Renderer : Component
@@ -189,12 +183,10 @@ namespace UnityEngine.UI
     {
         [SerializeField] Sprite m_Sprite;
         [NonSerialized] Sprite m_OverrideSprite;
-        [SerializeField] float m_FillAmount = 1f;
         public float alphaHitTestMinimumThreshold;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set => m_OverrideSprite = value; }
-        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public float pixelsPerUnit => (overrideSprite != null ? overrideSprite.pixelsPerUnit : 100f) / (canvas != null ? canvas.referencePixelsPerUnit : 100f);
 
         /// <summary>Sizes the rect to the sprite's pixel size (anchors collapsed), as Unity does.</summary>
@@ -267,7 +259,5 @@ namespace UnityEngine.UI
                 return c.worldCamera != null ? c.worldCamera : Camera.main;
             }
         }
-        public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) =>
-            resultAppendList.AddRange(EventSystem.Hits(eventData.position).Where(h => h.module == this));
     }
 }
