@@ -90,7 +90,6 @@ public class AnalyticsManager : GameObjectSingleton<AnalyticsManager> {
     /// next logging call.
     /// </summary>
     private Dictionary<string, string> paramsArrayToDictionary(string[] parameters) {
-        dict.Clear();
         int parametersLength = parameters.Length;
         if (parametersLength % 2 != 0) {
             Debug.LogWarning(string.Format("[Analytics] LogEvent parameters count must be multiple of 2! (params count: {0})", parametersLength));
@@ -99,6 +98,8 @@ public class AnalyticsManager : GameObjectSingleton<AnalyticsManager> {
             // dropped.
             parametersLength -= 1; //  Ignore last element
         }
+        // Cleared after the warning's own event, which fills the same dictionary.
+        dict.Clear();
         
         for (int i = 0; i <= parametersLength -2; i += 2) {
             // Null entries are written back into the caller's array as the text "null".

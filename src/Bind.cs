@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -40,16 +41,16 @@ public class Bind : Element
         if (targetRect)
         {
             startPosition = rect.anchoredPosition;
-            startRotation = rect.localRotation.eulerAngles.z;
+            startRotation = rect.rotation.eulerAngles.z;
             startScale = rect.localScale;
 
             targetStartPosition = targetRect.anchoredPosition;
-            targetStartRotation = targetRect.localRotation.eulerAngles.z;
+            targetStartRotation = targetRect.rotation.eulerAngles.z;
             targetStartScale = targetRect.localScale;
 
             deltaPosition = rect.anchoredPosition - targetRect.anchoredPosition;
-            // World rotations are subtracted here while Update reads the target's world rotation,
-            // so the offset stays consistent when a parent is rotated.
+            // Rotations are world ones here, as Update reads and writes them, so the offset and the
+            // start values stay consistent when a parent is rotated.
             deltaRotation = rect.rotation.eulerAngles.z - targetRect.rotation.eulerAngles.z;
             deltaScale = rect.localScale - targetRect.localScale;
         }
@@ -62,10 +63,12 @@ public class Bind : Element
             return;
         }
 
-        // active
+        // active: an inactive element gets no Update, so the level manager waits for the target to
+        // come back and activates it again.
         if (active && rect.gameObject.activeSelf != targetRect.gameObject.activeSelf)
         {
             rect.gameObject.SetActive(targetRect.gameObject.activeSelf);
+            if (!rect.gameObject.activeSelf) GameObjectSingleton<LevelManager>.Inst.StartCoroutine(ActivateWithTarget());
         }
 
         // bindPosition
@@ -122,8 +125,7 @@ public class Bind : Element
         // bindScale
         if (bindScale)
         {
-            // Assigning to a Vector2 drops z, and writing it back sets the z scale to 0.
-            Vector2 ls = rect.localScale;
+            Vector3 ls = rect.localScale;
             if (percent == 1)
             {
                 if (bindX)
@@ -147,6 +149,18 @@ public class Bind : Element
                 }
             }
             rect.localScale = ls;
+        }
+    }
+
+    IEnumerator ActivateWithTarget()
+    {
+        while (targetRect && !targetRect.gameObject.activeSelf)
+        {
+            yield return null;
+        }
+        if (this && targetRect && active)
+        {
+            rect.gameObject.SetActive(true);
         }
     }
 }

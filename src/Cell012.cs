@@ -29,7 +29,7 @@ public class Cell012 : SwipeTargetsListener
             events[i] = new UnityEngine.Events.UnityEvent();
             events[i].AddListener(() =>
             {
-                if (!nearCells[j].item)
+                if (item && !nearCells[j].item)
                 {
                     nearCells[j].Push(item);
                     SFXManager.Inst.PlayCustomSound(swipeSound);

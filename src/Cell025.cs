@@ -32,9 +32,9 @@ public class Cell025 : SwipeTargetsListener,IPointerDownHandler
             events[i].AddListener(() =>
             {
                 Cell025 nearCell = nearCells[listenerIndex];
-                // Moves go only into an empty neighbour. A swipe toward a filled cell does
+                // Moves go only from a filled cell into an empty neighbour. Any other swipe does
                 // nothing.
-                if (!nearCell.item)
+                if (item && !nearCell.item)
                 {
                     nearCell.Push(item);
                     item = null;

@@ -10,15 +10,13 @@ public class ColliderListener : MonoBehaviour
 
     public void OnCollision (GameObject collisionTarget)
     {
-        // Any contact disables the collider, even one with a non-target object, so later contact
-        // with the target never fires.
-        if (disableAfterCollision)
-        {
-            GetComponent<Collider2D>().enabled = false;
-        }
-        
         if (target == collisionTarget)
         {
+            // Only the target's contact disables the collider; other contacts leave it on.
+            if (disableAfterCollision)
+            {
+                GetComponent<Collider2D>().enabled = false;
+            }
             onAction.Invoke();
         }
     }

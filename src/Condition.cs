@@ -189,9 +189,8 @@ public class Condition : ConditionBase
                     }
                 case Type.ScriptEnabled:
                     {
-                        // This tests only that the component reference is not null, not its
-                        // enabled flag.
-                        bool state = target;
+                        // A Behaviour counts by its enabled flag; any other component by being there.
+                        bool state = target is Behaviour behaviour ? behaviour.enabled : target;
                         return condition == Condition.True ? state : !state;
                     }
                 case Type.ValueRect:
@@ -235,13 +234,14 @@ public class Condition : ConditionBase
                         var rect = target.GetComponent<RectTransform>();
                         Vector4 range;
                         Vector2 pos;
-                        // With rectValue set, the range is the target's own rect bounds, so
-                        // rectValue acts only as a switch. Without it, value.x is the minimum and
-                        // value.y the maximum on each checked axis; an unchecked axis becomes 0
-                        // within 0..0 and always passes.
+                        // With rectValue set, the range is that rect's area around its anchored
+                        // position. Without it, value.x is the minimum and value.y the maximum on
+                        // each checked axis; an unchecked axis becomes 0 within 0..0 and always passes.
                         if (rectValue)
                         {
-                            range = new Vector4(rect.rect.x, rect.rect.y, rect.rect.xMax, rect.rect.yMax);
+                            var area = rectValue.rect;
+                            var at = rectValue.anchoredPosition;
+                            range = new Vector4(at.x + area.x, at.y + area.y, at.x + area.xMax, at.y + area.yMax);
                             pos = rect.anchoredPosition;
                         }
                         else
@@ -441,11 +441,6 @@ public class Condition : ConditionBase
 
     void OnFalseAction()
     {
-        // The false event fires only when listeners are set in the Inspector, so listeners added
-        // by code alone are skipped.
-        if (onFalseAction.GetPersistentEventCount() > 0)
-        {
-            onFalseAction.Invoke();
-        }
+        onFalseAction.Invoke();
     }
 }

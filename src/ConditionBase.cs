@@ -13,11 +13,7 @@ public abstract class ConditionBase : Element
     [ContextMenu("Action")]
     public virtual void OnConditionTrueAction()
     {
-        // Listeners added only at runtime are not counted, so they never run on their own.
-        if (onTrueAction.GetPersistentEventCount() > 0)
-        {
-            onTrueAction.Invoke();
-        }
+        onTrueAction.Invoke();
     }
 
     [ContextMenu("CheckCondition")]

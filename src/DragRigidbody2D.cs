@@ -93,11 +93,11 @@ public class DragRigidbody2D : DragBase
 		springJoint.connectedBody = rigidbody;
 		//detach handle_object from this object, so it is moved by the mouse only
 		handleObject.transform.SetParent(transform.parent, true);
-		//by changing position of the handle, the dragging origin differs. force drag_object to recognise the new origin by recalculating the mouse-position offset to this object
-		handle.ForceUpdateOffset();
 		// The handle now shares this object's parent, so copying anchoredPosition places it over
 		// the body.
 		handleEntity.rect.anchoredPosition = rect.anchoredPosition;
+		//by changing position of the handle, the dragging origin differs. force drag_object to recognise the new origin by recalculating the mouse-position offset to this object
+		handle.ForceUpdateOffset();
 		//now the connected blocks will be moved by user-dragging
 	}
 

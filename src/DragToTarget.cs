@@ -42,7 +42,7 @@ public class DragToTarget : ConditionBase, IEndDragHandler
             if (doMove == 0)
                 rect.anchoredPosition = Vector2.zero;
             else
-			    rect.DOLocalMove(Vector3.zero, doMove).SetEase(Ease.InSine);
+			    rect.DOAnchorPos(Vector2.zero, doMove).SetEase(Ease.InSine);
 		}
 
 		// -1 means no fade, as a zero doScale means no scaling.

@@ -43,7 +43,7 @@ public class FPSCounter: MonoBehaviour
         { 
             int lastFrameCount = Time.frameCount;
             float lastTime = Time.realtimeSinceStartup;
-            yield return new WaitForSeconds(frequency);
+            yield return new WaitForSecondsRealtime(frequency);
             float timeSpan = Time.realtimeSinceStartup - lastTime;
             int frameCount = Time.frameCount - lastFrameCount;
 

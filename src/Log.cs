@@ -131,8 +131,7 @@ public class Log
     {
         if (tag == null)
         {
-            // The message is used as a format string, so braces inside it must be balanced.
-            Debug.LogFormat(s);
+            Debug.Log(s);
         }
         else
         {
@@ -159,7 +158,7 @@ public class Log
         if (guiTextSB.Length > 8000)
         {
             var removeCount = guiTextSB.Length - 8000;
-            removeCount = guiTextSB.ToString().IndexOf('\n') + 1;
+            removeCount = guiTextSB.ToString().IndexOf('\n', removeCount) + 1;
             guiTextSB.Remove(0, removeCount);
         }
 

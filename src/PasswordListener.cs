@@ -119,7 +119,7 @@ public class PasswordListener : Element
                 {
                     // An extra repeat of the leading symbol after the run is dropped instead of
                     // failing, e.g. "aab" entered as "aaa" keeps "aa".
-                    if (firstSymbolCount == (curPass.Length - 1) && value == firstSymbol)
+                    if (firstSymbolCount == (curPass.Length - 1) && value.ToLowerInvariant() == firstSymbol)
                     {
                         curPass = curPass.Remove(curPass.Length - 1);
                     }

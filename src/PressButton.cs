@@ -36,7 +36,11 @@ public class PressButton : Touchable, IPointerDownHandler, IPointerUpHandler, IP
         if (pressed)
         {
             pressed = false;
-            onUp.Invoke(null);
+            // A pointer that has left the button already fired onUp on exit.
+            if (over)
+            {
+                onUp.Invoke(null);
+            }
         }
     }
 

@@ -25,7 +25,7 @@ public class Resetter : MonoBehaviour, IReset
 
         for (int i = 0; i < len; i++)
         {
-            // An object without an IReset gives a null entry here.
+            // An object without an IReset gives a null entry here, which Reset skips.
             resetList[i] = objects[i].GetComponent<IReset>();
         }
     }
@@ -40,7 +40,7 @@ public class Resetter : MonoBehaviour, IReset
 
         foreach (var c in resetList)
         {
-            c.Reset();
+            if (c != null) c.Reset();
         }
     }
 }

@@ -19,6 +19,7 @@ public class RubListennerAlphaModifier : Element
     public float targetValue = 1f;
 
     private float startValue;
+    private bool isComplete;
     
     private void Awake()
     {
@@ -36,9 +37,10 @@ public class RubListennerAlphaModifier : Element
     {
         var percent = rubListenner.Percent;
 
-        // At full progress the alpha is left as it was last set.
-        if (percent < 1)
+        // Full progress sets targetValue once; after that the alpha is left as it was last set.
+        if (!isComplete)
         {
+            isComplete = percent >= 1;
             float curValue;
 
             // With a start of 0 and a target of 1, the blend equals percent.

@@ -126,6 +126,8 @@ public class SFXManager : GameObjectSingleton<SFXManager> {
     }
     
     public void PlayBgMusic () {
+        // A fade-out still running would pause the music when it completes.
+        bgMusicAudio.DOKill();
         bgMusicAudio.Play();
         // Target is max times multiplier. For example, 0.8 * 0.5 gives 0.4, reached over 0.5 s.
         bgMusicAudio.DOFade(bgMusicMaxVolume * bgVolumeMultiplier, 0.5f);

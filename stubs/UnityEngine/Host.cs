@@ -193,6 +193,7 @@ namespace UnityEngine
                 case null: return !endOfFrame;
                 case WaitForEndOfFrame _: return endOfFrame;
                 case WaitForSeconds s: return !endOfFrame && Time.time >= s.until - 1e-5f;
+                case WaitForSecondsRealtime r: return !endOfFrame && Time.realtimeSinceStartup >= r.until - 1e-5f;
                 case Coroutine c: return c.done;
                 default: return !endOfFrame;
             }
@@ -218,6 +219,7 @@ namespace UnityEngine
                 var y = top.Current;
                 if (y is IEnumerator inner) { co.stack.Push(inner); continue; }
                 if (y is WaitForSeconds ws) ws.until = Time.time + ws.seconds;
+                if (y is WaitForSecondsRealtime wr) wr.until = Time.realtimeSinceStartup + wr.seconds;
                 co.waitingFor = y;
                 if (y is Coroutine c && c.done) continue;
                 return;

@@ -17,14 +17,14 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime => deltaTime;
         public static float time { get; private set; }
-        public static float unscaledTime => time;
-        public static float realtimeSinceStartup => time;
+        public static float unscaledTime { get; private set; }
+        public static float realtimeSinceStartup => unscaledTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
         /// <summary>The fixed step one frame of the stand-in advances.</summary>
         public static float frameStep = 0.02f;
-        internal static void Advance() { frameCount++; deltaTime = frameStep * timeScale; time += deltaTime; }
+        internal static void Advance() { frameCount++; deltaTime = frameStep * timeScale; time += deltaTime; unscaledTime += frameStep; }
     }
 
     public static class Debug
@@ -172,6 +172,11 @@ namespace UnityEngine
     {
         internal float seconds, until;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+    public sealed class WaitForSecondsRealtime : YieldInstruction
+    {
+        internal float seconds, until;
+        public WaitForSecondsRealtime(float time) { seconds = time; }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

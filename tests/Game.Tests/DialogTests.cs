@@ -61,6 +61,11 @@ public class DialogTests
         DialogManager.Inst.ShowDialog("no_such_id", "label_ok");
         Assert.Equal("no_such_id", Play.Find<Text>(Dialogs + "CustomDialog/Header").text);
         Assert.Equal("ОК", Play.Find<Text>(Dialogs + "CustomDialog/Desc").text);
+
+        // An empty cell shows its own row's English text.
+        var data = JsonUtility.FromJson<Norvaren.Localization.LocalizationDataSerizlizable>(
+            "{\"data\":[{\"key\":\"\",\"value\":[\"en\",\"ru\"]},{\"key\":\"id\",\"value\":[\"English\",\"Русский\"]},{\"key\":\"ok\",\"value\":[\"OK\",\"\"]}]}");
+        Assert.Equal("OK", data.GetLocaliztionData()["ru"]["ok"]);
     }
 
     [Fact]

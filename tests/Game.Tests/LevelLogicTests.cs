@@ -125,6 +125,9 @@ public class LevelLogicTests
 
         Assert.True(Holds(new R { type = K.ObjectActive }));
         Assert.True(Holds(new R { type = K.ScriptEnabled, target = lid }));
+        lid.enabled = false;
+        Assert.True(Holds(new R { type = K.ScriptEnabled, target = lid, condition = C.False }));
+        lid.enabled = true;
         Assert.True(Holds(new R { type = K.Condition, target = cap }));
         Assert.True(Holds(new R { type = K.Touchable, target = lid }));
         Press(lid, "DisableTouch");
@@ -175,6 +178,9 @@ public class LevelLogicTests
         Assert.True(Holds(new R { type = K.PositionRange, target = key, value = range, checkX = true, checkY = true }));
         Assert.True(Holds(new R { type = K.PositionRange, target = mark, value = range, checkX = true, checkY = true, condition = C.False }));
         Assert.True(Holds(new R { type = K.PositionRange, target = mark, value = range, checkX = true }));
+        // A reference rect gives the area: the mark's own (-20..80, 40..140) holds it, not the key.
+        Assert.True(Holds(new R { type = K.PositionRange, target = mark, rectValue = mark }));
+        Assert.False(Holds(new R { type = K.PositionRange, target = key, rectValue = mark }));
     }
 
     [Fact]
@@ -209,6 +215,13 @@ public class LevelLogicTests
         first.enabled = false;
         Press(first, "CheckCondition");
         Assert.Equal(2, firstYes.Int);
+
+        // A listener added from code runs too.
+        var opened = 0;
+        (second.onTrueAction = new UnityEvent()).AddListener(() => opened++);
+        Press(off, "SetActive", true);
+        Press(second, "CheckCondition");
+        Assert.Equal(1, opened);
     }
 
     [Fact]
@@ -327,6 +340,9 @@ public class LevelLogicTests
         Press(handle, "DisableObject");
         Host.Frame();
         Assert.False(shadow.gameObject.activeSelf);
+        Press(handle, "EnableObject");
+        Host.Frame(2);
+        Assert.True(shadow.gameObject.activeSelf);
     }
 
     [Fact]
@@ -542,7 +558,7 @@ public class LevelLogicTests
             puzzle.objects = new[] { wheel.gameObject };
             puzzle.gameObject.SetActive(false);
             all = GameSetup.Add<Resetter>("Level", level);
-            all.objects = new[] { pins.gameObject, puzzle.gameObject };
+            all.objects = new[] { pins.gameObject, GameSetup.Node("Frame", level), puzzle.gameObject };
         });
 
         Press(all, "Reset");

@@ -39,4 +39,13 @@ public static class Play
     public static bool Do(string command) => Program.Run(command);
 
     public static T Find<T>(string path) where T : Component => GameObject.Find(path).GetComponent<T>();
+
+    /// <summary>What the game prints (its log, logged exceptions) while act runs.</summary>
+    public static string Printed(Action act)
+    {
+        var (was, printed) = (Console.Out, new StringWriter());
+        Console.SetOut(printed);
+        try { act(); } finally { Console.SetOut(was); }
+        return printed.ToString();
+    }
 }

@@ -180,13 +180,13 @@ public class PuzzleTests007To025
     [Fact]
     public void Puzzle012SwipesItemsIntoTheEmptyNeighbourToTheRequiredIds()
     {
-        // 2 x 2 cells, neighbours listed clockwise; items 1, 2, 3 and one empty cell; cell 1 wants 1, cell 3 wants 2.
+        // 2 x 2 cells, neighbours listed clockwise; items 1 and 2 and two empty cells; cell 1 wants 1, cell 3 wants 2.
         Cell012[] cells = null; Item012[] items = null; GameObject exit = null;
         PuzzleKit.Level(canvas =>
         {
             var puzzle = PuzzleKit.Make<Puzzle012>("Puzzle012", canvas, new Vector2(0, 600));
             cells = puzzle.cells = PuzzleKit.Grid<Cell012>("Cell", canvas, 2, 2, 200, (c, i) => c.requiredItemId = new[] { -1, 1, -1, 2 }[i]);
-            items = puzzle.items = PuzzleKit.Grid<Item012>("Item", canvas, 3, 1, 0, (it, i) =>
+            items = puzzle.items = PuzzleKit.Grid<Item012>("Item", canvas, 2, 1, 0, (it, i) =>
             {
                 it.gameObject.AddComponent<Touchable>();
                 it.id = i + 1; cells[i].item = it;
@@ -197,7 +197,10 @@ public class PuzzleTests007To025
             cells[3].nearCells = new[] { cells[2], cells[1] };
             exit = PuzzleKit.Exit(puzzle, canvas);
         });
-        Assert.Equal(cells[2].pos, items[2].pos);
+        Assert.Equal(cells[1].pos, items[1].pos);
+        // A swipe on an empty cell toward an empty neighbour moves nothing.
+        Assert.DoesNotContain("Exception", Play.Printed(() => Swipe(cells[2], 100, 0)));
+        Assert.Null(cells[3].item);
 
         Swipe(items[0], 100, 0);
         Assert.Same(items[0], cells[0].item);
@@ -467,5 +470,7 @@ public class PuzzleTests007To025
         Assert.True(exit.activeSelf);
         Assert.Null(cells[1].item);
         Assert.Equal(cells[2].pos, items[0].pos);
+        Assert.DoesNotContain("Exception", Play.Printed(() => Swipe(cells[0], 100, 0)));
+        Assert.Null(cells[1].item);
     }
 }

@@ -49,6 +49,7 @@ public class StartTests
         Assert.Contains("[Flurry] timed ActiveScene_Loading", FlurryAnalytics.Logged);
         Assert.Contains("[Flurry] end ActiveScene_Loading", FlurryAnalytics.Logged);
         Assert.Contains("[Crashlytics] key App_Status=Playing", Crashlytics.Logged);
+        Assert.Contains("{0} of {1}", Play.Printed(() => Log.log("{0} of {1}")));
     }
 
     [Fact]

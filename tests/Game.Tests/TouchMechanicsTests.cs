@@ -366,7 +366,7 @@ public class TouchMechanicsTests
             var ball = Make<AccelerometerListener>("Ball", t, new Vector2(-200, 0), a => { a.action = AccelerometerListener.Action.Move; a.scale = 10; });
             ball.gameObject.AddComponent<Rigidbody2D>();
             ball.gameObject.AddComponent<CircleCollider2D>().radius = 20;
-            var leaf = Make<Image>("Leaf", t).gameObject;
+            var leaf = Make<Image>("Leaf", t, new Vector2(200, 0)).gameObject;
             leaf.AddComponent<Rigidbody2D>();
             leaf.AddComponent<BoxCollider2D>().size = new Vector2(20, 20);
             ColliderListener Trap(string name, float x, string word)

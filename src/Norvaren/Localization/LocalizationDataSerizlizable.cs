@@ -19,9 +19,8 @@ namespace Norvaren.Localization
             var stringBuilder = new StringBuilder();
 
             var langIds = data[0].value;
-            // Row 1 serves as the fallback row: an empty cell takes the value from the same column
-            // of row 1.
-            var enTranslates = data[1].value;
+            // An empty cell takes the English value of its own row, from the "en" column.
+            var enColumn = Array.IndexOf(langIds, "en");
 
             var localizationData = new Dictionary<string, Dictionary<string, string>>();
             // Starts at 1 so the header row never becomes a translation entry.
@@ -53,9 +52,9 @@ namespace Norvaren.Localization
                         if (Const.IS_EDITOR)
                             stringBuilder.AppendFormat("'{0}' | '{1}'", translateId, langId).AppendLine();
 
-                        if(j < enTranslates.Length)
+                        if(enColumn >= 0 && enColumn < itemTranslations.Length)
                         {
-                            itemValue = enTranslates[j];
+                            itemValue = itemTranslations[enColumn];
                         }
 
                         //если значения небыло и по аглицки
