@@ -15,7 +15,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime => deltaTime;
+        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup => unscaledTime;
@@ -24,7 +24,7 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         /// <summary>The fixed step one frame of the stand-in advances.</summary>
         public static float frameStep = 0.02f;
-        internal static void Advance() { frameCount++; deltaTime = frameStep * timeScale; time += deltaTime; unscaledTime += frameStep; }
+        internal static void Advance() { frameCount++; deltaTime = frameStep * timeScale; time += deltaTime; unscaledDeltaTime = frameStep; unscaledTime += unscaledDeltaTime; }
     }
 
     public static class Debug
