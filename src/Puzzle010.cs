@@ -21,9 +21,8 @@ public class Puzzle010 : ConditionBase
     private void Awake()
     {
         int len = cells.Length;
-        // Despite its name, this is true when a start layout is given, and then the layout string
-        // is used.
-        bool isIgnoreStartPositions = !string.IsNullOrEmpty(startPositions);
+        // This is true when a start layout is given, and then the layout string is used.
+        bool hasStartPositions = !string.IsNullOrEmpty(startPositions);
         
         for (int i = 0; i < len; i++)
         {
@@ -39,7 +38,7 @@ public class Puzzle010 : ConditionBase
             // push.
             cell.onPushed += CheckCondition;
             
-            if (!isIgnoreStartPositions)
+            if (!hasStartPositions)
             {
                 var item = items[i];
                 cell.item = item;
@@ -48,7 +47,7 @@ public class Puzzle010 : ConditionBase
             }
         }
 
-        if (isIgnoreStartPositions)
+        if (hasStartPositions)
         {
             int[] itemIds = new int[len];
             var strPositions = startPositions.Split(',');

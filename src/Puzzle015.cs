@@ -20,10 +20,10 @@ public class Puzzle015 : ConditionBase
             cells[i].item.pos = cells[i].pos;
         }
         
-        foreach (var item in shafts)
+        foreach (var shaft in shafts)
         {
-            item.onTurnBegin = onShaftTurnBegin;
-            item.onTurnEnd = onShaftTurnEnd;
+            shaft.onTurnBegin = onShaftTurnBegin;
+            shaft.onTurnEnd = onShaftTurnEnd;
         }
     }
     
