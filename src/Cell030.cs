@@ -79,13 +79,12 @@ public class Cell030 : Element, IPointerDownHandler, IEventSystemHandler
 
 	public void DeactivateNearCells()
 	{
-		Cell030[] array = nearCells;
-		foreach (Cell030 cell030 in array)
+		foreach (Cell030 nearCell in nearCells)
 		{
 			// Cells already on the path keep their state.
-			if (cell030 != null && !cell030.isEnabled)
+			if (nearCell != null && !nearCell.isEnabled)
 			{
-				cell030.Reset();
+				nearCell.Reset();
 			}
 		}
 	}
@@ -96,12 +95,11 @@ public class Cell030 : Element, IPointerDownHandler, IEventSystemHandler
 	public bool ActivateNearCells()
 	{
 		bool result = false;
-		Cell030[] array = nearCells;
-		foreach (Cell030 cell030 in array)
+		foreach (Cell030 nearCell in nearCells)
 		{
-			if (cell030 != null && !cell030.isEnabled)
+			if (nearCell != null && !nearCell.isEnabled)
 			{
-				cell030.Activate();
+				nearCell.Activate();
 				result = true;
 			}
 		}

@@ -37,10 +37,9 @@ public class Puzzle030 : ConditionBase
 
 	private void Awake()
 	{
-		Cell030[] array = cells;
-		foreach (Cell030 cell030 in array)
+		foreach (Cell030 cell in cells)
 		{
-			cell030.OnAction = OnCellAction;
+			cell.OnAction = OnCellAction;
 		}
 		// Starts again from startCell half a second after a reset.
 		resetTween = DOTween.Sequence().AppendInterval(0.5f).AppendCallback(delegate
@@ -100,21 +99,21 @@ public class Puzzle030 : ConditionBase
 		else
 		{
 			// Throws for any value that is not an integer, "+" or "-".
-			int num = int.Parse(value);
+			int number = int.Parse(value);
 			// The first number sets the value; after that the last operator applies. For example
 			// 3, +, 4, -, 2 gives 5. Numbers that follow each other directly overwrite or repeat
 			// the operation instead of joining into one number.
 			if (lastOperator == "")
 			{
-				curValue = num;
+				curValue = number;
 			}
 			else if (lastOperator == "+")
 			{
-				curValue += num;
+				curValue += number;
 			}
 			else if (lastOperator == "-")
 			{
-				curValue -= num;
+				curValue -= number;
 			}
 		}
 		if (!isStarted)
@@ -128,10 +127,9 @@ public class Puzzle030 : ConditionBase
 		curValue = 0;
 		lastOperator = "";
 		prevCell = null;
-		Cell030[] array = cells;
-		foreach (Cell030 cell030 in array)
+		foreach (Cell030 cell in cells)
 		{
-			cell030.Reset();
+			cell.Reset();
 		}
 		resetTween.Restart();
 	}
@@ -139,8 +137,8 @@ public class Puzzle030 : ConditionBase
 	public override bool IsTrueCondition()
 	{
 		// Checking also plays the success or error feedback on the end cell.
-		bool num = curValue == solutionValue;
-		if (!num)
+		bool isSolved = curValue == solutionValue;
+		if (!isSolved)
 		{
 			endCell.Enable();
 			endCell.image.color = endCellErrorColor;
@@ -155,6 +153,6 @@ public class Puzzle030 : ConditionBase
 			endCell.transform.localScale = new Vector3(3f, 3f, 3f);
 			endCellSolutionTween.Play();
 		}
-		return num;
+		return isSolved;
 	}
 }

@@ -27,11 +27,10 @@ public class Puzzle037 : ConditionBase
 	public override bool IsTrueCondition()
 	{
 		bool result = true;
-		Cell037[] array = cells;
-		foreach (Cell037 cell037 in array)
+		foreach (Cell037 cell in cells)
 		{
 			// Every cell, empty ones included, must hold its finishItem.
-			if (cell037.item != cell037.finishItem)
+			if (cell.item != cell.finishItem)
 			{
 				result = false;
 				break;
