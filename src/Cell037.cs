@@ -62,18 +62,18 @@ public class Cell037 : Element, IPointerDownHandler, IEventSystemHandler
 		{
 			return;
 		}
-		int num = -1;
+		int direction = -1;
 		for (int i = 0; i < nearCells.Length; i++)
 		{
 			if (nearCells[i] != null && nearCells[i].isEmpty)
 			{
-				num = i;
+				direction = i;
 				break;
 			}
 		}
-		if (num != -1)
+		if (direction != -1)
 		{
-			Move(num);
+			Move(direction);
 		}
 	}
 

@@ -34,9 +34,9 @@ public class Item034 : Element, IPointerDownHandler, IEventSystemHandler, IEndDr
 	/// </summary>
 	public void Reset()
 	{
-		Camera gUICam = GUIManager.Inst.camera;
-		Vector2 point = gUICam.WorldToScreenPoint(worldPos);
-		isInsideField = RectTransformUtility.RectangleContainsScreenPoint(fieldBounds, point, gUICam);
+		Camera guiCamera = GUIManager.Inst.camera;
+		Vector2 point = guiCamera.WorldToScreenPoint(worldPos);
+		isInsideField = RectTransformUtility.RectangleContainsScreenPoint(fieldBounds, point, guiCamera);
 	}
 
 	public void Complete(Vector2 targetPos)

@@ -27,11 +27,11 @@ public class Item036 : Element
 
 	public void Move(int direction)
 	{
-		Cell036 cell036 = this.cell.nearCells[direction];
+		Cell036 targetCell = this.cell.nearCells[direction];
 		// The target must exist, be unlocked and be empty.
-		if (cell036 != null && !cell036.locked && !cell036.used)
+		if (targetCell != null && !targetCell.locked && !targetCell.used)
 		{
-			rect.DOAnchorPos(cell036.pos, 0.3f).SetEase(Ease.InOutSine).OnComplete(delegate
+			rect.DOAnchorPos(targetCell.pos, 0.3f).SetEase(Ease.InOutSine).OnComplete(delegate
 			{
 				// Reports only once no other tween is still moving this rect.
 				if (!DOTween.IsTweening(rect))
@@ -42,8 +42,8 @@ public class Item036 : Element
 			// Occupancy is updated at once, so the second block sees the new state before the
 			// first one's animation ends.
 			this.cell.used = false;
-			cell036.used = true;
-			this.cell = cell036;
+			targetCell.used = true;
+			this.cell = targetCell;
 		}
 	}
 

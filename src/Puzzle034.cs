@@ -67,26 +67,26 @@ public class Puzzle034 : ConditionBase
 
 	private void Check(Item034 targetItem)
 	{
-		int num = 0;
+		int id = 0;
 		for (int i = 0; i < items.Length; i++)
 		{
 			if (items[i] == targetItem)
 			{
-				num = i + 1;
+				id = i + 1;
 				break;
 			}
 		}
-		bool flag = false;
+		bool matched = false;
 		// A drop is accepted if it matches its position in any layout, even if the layouts mix.
 		for (int j = 0; j < solutions.Length; j++)
 		{
-			if (solutions[j].CheckItem(targetItem, num, accuracyRange))
+			if (solutions[j].CheckItem(targetItem, id, accuracyRange))
 			{
-				flag = true;
+				matched = true;
 				break;
 			}
 		}
-		if (flag)
+		if (matched)
 		{
 			CheckCondition();
 		}
@@ -127,21 +127,21 @@ public class Puzzle034 : ConditionBase
 
 	public override bool IsTrueCondition()
 	{
-		PuzzleSolution puzzleSolution = null;
+		PuzzleSolution matchedSolution = null;
 		for (int i = 0; i < solutions.Length; i++)
 		{
-			PuzzleSolution puzzleSolution2 = solutions[i];
-			if (puzzleSolution2.CheckItems(items, accuracyRange))
+			PuzzleSolution solution = solutions[i];
+			if (solution.CheckItems(items, accuracyRange))
 			{
-				puzzleSolution = puzzleSolution2;
+				matchedSolution = solution;
 				break;
 			}
 		}
-		bool result = puzzleSolution != null;
+		bool result = matchedSolution != null;
 		// Snaps every piece onto the exact positions of the matched layout.
-		if (puzzleSolution != null)
+		if (matchedSolution != null)
 		{
-			ItemsComplete(puzzleSolution);
+			ItemsComplete(matchedSolution);
 		}
 		return result;
 	}

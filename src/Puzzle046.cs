@@ -22,11 +22,11 @@ public class Puzzle046 : ConditionBase {
 		}
 
 		for (int i = 0; i < buttons.Length; i++) {
-			Button046 item = buttons [i];
+			Button046 button = buttons [i];
 			// id 0 means the button is in no row, and ids 1 to 3 add its value to rows 0 to 2.
-			int rowId = item.id - 1;
+			int rowId = button.id - 1;
 			if(rowId >= 0)
-				values [rowId] += item.value;
+				values [rowId] += button.value;
 		}
 
 		for(int i = 0; i < values.Length; i++){
