@@ -14,23 +14,23 @@ public class Item031 : Element
 
 	private void Update()
 	{
-		float a = 0f;
-		float d = 0f;
+		float alpha = 0f;
+		float scale = 0f;
 		if (lens.image.color.a > 0f)
 		{
-			float num = Vector2.Distance(lens.rect.anchoredPosition, pos);
-			if (num < 60f)
+			float distance = Vector2.Distance(lens.rect.anchoredPosition, pos);
+			if (distance < 60f)
 			{
-				d = (a = 1f - Interpolation.sine.Apply(num / 60f));
+				scale = (alpha = 1f - Interpolation.sine.Apply(distance / 60f));
 				if (lens.image.color.a < 1f)
 				{
 					// Dims further while the lens is itself fading.
-					a *= lens.image.color.a;
+					alpha *= lens.image.color.a;
 				}
 			}
 			// Scale is updated only while the lens is visible.
-			transform.localScale = new Vector3(d, d, 1f);
+			transform.localScale = new Vector3(scale, scale, 1f);
 		}
-		image.SetAlpha(a);
+		image.SetAlpha(alpha);
 	}
 }

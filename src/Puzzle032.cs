@@ -48,13 +48,12 @@ public class Puzzle032 : ConditionBase
 	/// </summary>
 	public float GetAbsDeltaAngle(float current, float target = 360f)
 	{
-		float num = target;
-		float num2 = target / 2f;
-		float num3 = Mathf.Repeat(target - current, num);
-		if (num3 > num2)
+		float halfTarget = target / 2f;
+		float delta = Mathf.Repeat(target - current, target);
+		if (delta > halfTarget)
 		{
-			num3 -= num;
+			delta -= target;
 		}
-		return Mathf.Abs(num3);
+		return Mathf.Abs(delta);
 	}
 }

@@ -94,9 +94,9 @@ public class Shaft029 : ConditionBase
 				cell.item.pos = itemsPositions[i];
 				continue;
 			}
-			float num = Vector2.Distance(cell.item.pos, itemsPositions[i]);
+			float distance = Vector2.Distance(cell.item.pos, itemsPositions[i]);
 			// Only items more than one unit off their slot are animated back into place.
-			if (num > 1f)
+			if (distance > 1f)
 			{
 				cell.item.transform.DOLocalMove(itemsPositions[i], 0.5f);
 			}
@@ -131,19 +131,19 @@ public class Shaft029 : ConditionBase
 	{
 		// The snapshot comes first so that later writes cannot overwrite items not yet moved.
 		// Example with 8 cells and shift 2: the item in cell 7 goes to cell 1.
-		int num = cells.Length;
-		for (int i = 0; i < num; i++)
+		int count = cells.Length;
+		for (int i = 0; i < count; i++)
 		{
 			tmpItems[i] = cells[i].item;
 		}
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < count; j++)
 		{
-			int num2 = j + shift;
-			if (num2 >= num)
+			int targetIndex = j + shift;
+			if (targetIndex >= count)
 			{
-				num2 -= num;
+				targetIndex -= count;
 			}
-			cells[num2].item = tmpItems[j];
+			cells[targetIndex].item = tmpItems[j];
 		}
 	}
 

@@ -44,9 +44,9 @@ public class StartConditionPuzzle029 : Element
 		}
 		// The other shaft is refreshed first and lastShaft last, because shared items end up
 		// parented to whichever shaft calls UpdateChildren last.
-		int num = ((lastShaft == 1) ? 
+		int otherShaft = ((lastShaft == 1) ? 
 			0 : 1);
-		puzzle.shafts[num].UpdateChildren(true);
+		puzzle.shafts[otherShaft].UpdateChildren(true);
 		puzzle.shafts[lastShaft].UpdateChildren(true);
 		for (int k = 0; k < itemsCount; k++)
 		{
