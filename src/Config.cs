@@ -38,7 +38,7 @@ public class Config : GameObjectSingleton<Config> {
         {
             // Five levels per stage, rounded up: 12 levels give 11 / 5 + 1 = 3; 10 give 2; 0 gives
             // 1 because integer division truncates toward zero.
-            return (Inst.levelsCount - 1) / 5 + 1;
+            return (Inst.levelsCount - 1) / Const.LEVELS_PER_STAGE_COUNT + 1;
         }
     }
 

@@ -42,7 +42,7 @@ public class DebugPanel : MonoBehaviour
         lastLevel.ReadState();
 
         // Lock all the rest
-        for (int i = level; i <= 50; i++)
+        for (int i = level; i <= Const.TOTAL_LEVELS_COUNT; i++)
         {
             Level ivl = GameObjectSingleton<LevelManager>.Inst.GetLevel(i);
 
@@ -56,7 +56,7 @@ public class DebugPanel : MonoBehaviour
 
             // Matches each stage's first level: ids 1, 6, 11 and so on. Only stages whose first
             // level lies at or beyond level are locked; for example, level 15 locks 16, 21 and on.
-            if (i % 5 == 1)
+            if (i % Const.LEVELS_PER_STAGE_COUNT == 1)
             {
                 Stage stg = GameObjectSingleton<StagesManager>.Inst.GetStageByLevelId(i);
 

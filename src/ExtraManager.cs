@@ -41,7 +41,7 @@ public class ExtraManager : GameObjectSingleton<ExtraManager> {
     public int GetStageIdByLevelId(int levelId) {
         // Five levels per stage. Example: levels 1-5 give stage 1, level 6 gives stage 2, and
         // level 11 gives stage 3.
-        int stageId = (levelId - 1) / 5 + 1;
+        int stageId = (levelId - 1) / Const.LEVELS_PER_STAGE_COUNT + 1;
         return stageId;
     }
 

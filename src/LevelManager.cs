@@ -27,7 +27,7 @@ public class LevelManager : GameObjectSingleton<LevelManager> {
     
     private void InitLevels() {              
         // The array is fixed at 50 levels, while GetLevel bounds against Config.LevelsCount.
-        levels = new Level[50];
+        levels = new Level[Const.TOTAL_LEVELS_COUNT];
         for (int i = 0; i < levels.Length; i++) {
             var level = new Level(i+1);
             // ReadState must run before the unlock check, which reads the state.
@@ -167,7 +167,7 @@ public class LevelManager : GameObjectSingleton<LevelManager> {
                 }
                 
                 //  next level   first of next stage    stage is locked - unlock
-                if (nextLevel.id % 5 == 1) {
+                if (nextLevel.id % Const.LEVELS_PER_STAGE_COUNT == 1) {
                     var nextStage = StagesManager.Inst.GetStageByLevelId(nextLevel.id);
                     if (nextStage.state < State.Unlocked) {
                         nextStage.Unlock();

@@ -104,7 +104,7 @@ public class LevelsScene : Norvaren.Scene
 		Level[] levels = GameObjectSingleton<LevelManager>.Inst.Levels;
 		// Each stage owns five consecutive levels, so stage 2 starts at index 5;
 		// LevelManager.Levels must hold (stageId-1)*5 plus the number of level buttons.
-		int baseLevelIndex = (this.stageId-1)*5;
+		int baseLevelIndex = (this.stageId-1)*Const.LEVELS_PER_STAGE_COUNT;
 		for (int i = 0, l = this.levelButtons.Length; i < l; i++)
 		{
 			this.levelButtons[i].SetLevel(levels[baseLevelIndex]);

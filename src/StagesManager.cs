@@ -19,7 +19,7 @@ public class StagesManager : GameObjectSingleton<StagesManager> {
     void InitStages() {
         // There are always 10 stages with 1-based ids, stored at stages[id - 1]. Stages above
         // Config.AvailableStagesCount become Missed instead of reading their state.
-        stages = new Stage[10];
+        stages = new Stage[Const.TOTAL_STAGES_COUNT];
 
         for (int i = 1; i <= stages.Length; i++) {
             Stage stage = new Stage(i);
@@ -40,7 +40,7 @@ public class StagesManager : GameObjectSingleton<StagesManager> {
         // Check if stage should be unlocked
         if (!isNewStagesHasCheckedToUnlock && stage.state == State.Locked && stage.id > 1) {
             // Each stage holds 5 levels, so stage 3's predecessor ends at level 10.
-            int prevStageLastLevelId = (stage.id - 1) * 5;
+            int prevStageLastLevelId = (stage.id - 1) * Const.LEVELS_PER_STAGE_COUNT;
 
             // ">= Completed" also counts Missed (4).
             if (LevelManager.Inst.GetLevel(prevStageLastLevelId).state >= State.Completed) {
@@ -55,7 +55,7 @@ public class StagesManager : GameObjectSingleton<StagesManager> {
         // Check if first level in stage not unlocked
         if (stage.state >= State.Open) {
             // Stage 3 starts at level 11.
-            int firstStageLevelId = (stage.id - 1) * 5 + 1;
+            int firstStageLevelId = (stage.id - 1) * Const.LEVELS_PER_STAGE_COUNT + 1;
             Level level = LevelManager.Inst.GetLevel(firstStageLevelId);
             if (level.state < State.Open) {
                 level.Unlock();

@@ -185,7 +185,7 @@ public class StagesScene : Norvaren.Scene
 	public void OnClickStage(Stage targetStage)
 	{
 		// Only stage ids up to 10 are handled; larger ids are logged as errors.
-		if (targetStage.id <= 10)
+		if (targetStage.id <= Const.TOTAL_STAGES_COUNT)
 		{
 			// Same precedence as for levels: debug opens any unlocked stage, release opens open and
 			// completed stages.

@@ -24,7 +24,7 @@ namespace Norvaren.Scripts.Engine
                 var showedAds = false;
                 // Shows an interstitial only on ids 8 and up that divide by 4: 8, 12, 16 and so
                 // on. It never shows one on ids 9, 10 or 11.
-                if(curLevel.id >= 8 && curLevel.id % 4 == 0)
+                if(curLevel.id >= Const.ADS_INTERSTITIAL_MIN_LEVEL && curLevel.id % Const.ADS_INTERSTITIAL_FREQUENCY == 0)
                 {
                     GameObjectSingleton<AnalyticsManager>.Inst.SetKey ("Ads_Interstitial_Showed", true.ToString ());
                     showedAds = GameObjectSingleton<AdsManager>.Inst.ShowAd(AdType.Interstitial);
@@ -72,7 +72,7 @@ namespace Norvaren.Scripts.Engine
             }
             // Matches ids 1, 6, 11, 16 and so on. For these, the stage that holds the level is
             // unlocked too.
-            if(nextLevel.id%5 == 1)
+            if(nextLevel.id%Const.LEVELS_PER_STAGE_COUNT == 1)
             {
                 Stage stage = GameObjectSingleton<StagesManager>.Inst.GetStageByLevelId(nextLevel.id);
                 if(stage.state < State.Unlocked)
@@ -106,7 +106,7 @@ namespace Norvaren.Scripts.Engine
         private bool IsPossibleToSkipLevelWithoutRewardedVideo(Level levelToSkip)
         {
             // Ids 1 to 9 can be skipped without a video. An id of 10 or more needs one.
-            return levelToSkip.id < 10;
+            return levelToSkip.id < Const.ADS_REWARDEDVIDEO_MIN_LEVEL;
         }
 
         private void TryUnlockLevelByRewardAds(Level levelToSkip)
