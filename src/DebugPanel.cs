@@ -44,14 +44,14 @@ public class DebugPanel : MonoBehaviour
         // Lock all the rest
         for (int i = level; i <= Const.TOTAL_LEVELS_COUNT; i++)
         {
-            Level ivl = GameObjectSingleton<LevelManager>.Inst.GetLevel(i);
+            Level levelToLock = GameObjectSingleton<LevelManager>.Inst.GetLevel(i);
 
             // Only states above Locked are written, so levels that are already locked are not
             // re-read.
-            if (GameObjectSingleton<PrefsManager>.Inst.GetLevelState(ivl) > State.Locked)
+            if (GameObjectSingleton<PrefsManager>.Inst.GetLevelState(levelToLock) > State.Locked)
             {
-                GameObjectSingleton<PrefsManager>.Inst.SetLevelState(ivl, State.Locked);
-                ivl.ReadState();
+                GameObjectSingleton<PrefsManager>.Inst.SetLevelState(levelToLock, State.Locked);
+                levelToLock.ReadState();
             }
 
             // Matches each stage's first level: ids 1, 6, 11 and so on. Only stages whose first

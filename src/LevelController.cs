@@ -115,14 +115,14 @@ public class LevelController : MonoBehaviour
         {
             name = objectNameAndSibling.Substring(0, commaIndex);
 
-            var siblingIndex = commaIndex + 2;
+            var siblingStart = commaIndex + 2;
             // A non-numeric index throws here, after the name has been split off.
-            sibling = int.Parse(objectNameAndSibling.Substring(commaIndex + 2, objectNameAndSibling.Length - siblingIndex));
+            sibling = int.Parse(objectNameAndSibling.Substring(commaIndex + 2, objectNameAndSibling.Length - siblingStart));
         }
 
-        var go = stageController.FindObject(name).transform;
-        go.SetParent(transform);
-        if (sibling != -1) go.SetSiblingIndex(sibling);
+        var objectTransform = stageController.FindObject(name).transform;
+        objectTransform.SetParent(transform);
+        if (sibling != -1) objectTransform.SetSiblingIndex(sibling);
     }
 
     public void StageSetDoorSprite(Sprite sprite)

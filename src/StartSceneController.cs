@@ -123,10 +123,10 @@ public class StartSceneController : MonoBehaviour
 
     private LoadingScene GetLoadingScene()
     {
-        var image = GameObject.Find("LoadingCanvas");
-        if (image)
+        var loadingCanvas = GameObject.Find("LoadingCanvas");
+        if (loadingCanvas)
         {
-            return image.transform.GetChild(0).GetComponent<LoadingScene>();
+            return loadingCanvas.transform.GetChild(0).GetComponent<LoadingScene>();
         }
         return null;
     }

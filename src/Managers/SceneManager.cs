@@ -42,7 +42,7 @@ namespace Managers
             Touchable = false;
 
             Level targetLevel = LevelManager.Inst.GetLevel(levelId);
-            CallbackAction hideFunc = new CallbackAction(delegate ()
+            CallbackAction onLoadingShowed = new CallbackAction(delegate ()
             {
                 // Runs as the loading panel's show callback, so the level loads behind the panel;
                 // the panel hides only after loading and switching scenes.
@@ -52,7 +52,7 @@ namespace Managers
                     GUIManager.Inst.controller.loadingPanel.Hide(null);
                 });
             });
-            GUIManager.Inst.controller.loadingPanel.Show(hideFunc, false);
+            GUIManager.Inst.controller.loadingPanel.Show(onLoadingShowed, false);
         }
         public void ChangeScene(Type targetSceneType)
         {
