@@ -128,9 +128,7 @@ public class StageController : Element
 
     public void EnableObject(string objectName)
     {
-        var go = FindObject(objectName);
-
-        go.SetActive(true);
+        FindObject(objectName).SetActive(true);
     }
 
     public void DisableObject(string objectName)

@@ -94,8 +94,7 @@ namespace Norvaren.Scripts.Engine
                 GameObjectSingleton<AnalyticsManager>.Inst.LogLevelEnd (idLongStr, levelObjects.levelController.IsSuccess, duration);
             }
 
-            var container = levelObjects.container;
-            DestroyLevelContainer(container);
+            DestroyLevelContainer(levelObjects.container);
             // Clears the caller's reference, so the destroyed objects cannot be used again.
             levelObjects = null;
         }
