@@ -18,14 +18,14 @@ namespace Norvaren
 
 		public static T getInstance()
 		{
-			T obj = instance;
+			T current = instance;
 			// Built on first access; every later call returns that same object.
-			if (obj == null)
+			if (current == null)
 			{
-				obj = new T();
-				instance = obj;
+				current = new T();
+				instance = current;
 			}
-			return obj;
+			return current;
 		}
 	}
 }

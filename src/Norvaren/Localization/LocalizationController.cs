@@ -76,12 +76,12 @@ namespace Norvaren.Localization
         /// </summary>
         public string GetTranslate(string id, params object[] args)
         {
-            string val = GetTranslate(id);
+            string translation = GetTranslate(id);
             if (args != null && args.Length > 0)
             {
-                val = string.Format(val, args);
+                translation = string.Format(translation, args);
             }
-            return val;
+            return translation;
         }
 
         /// <summary>
