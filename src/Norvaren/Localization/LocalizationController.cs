@@ -61,9 +61,8 @@ namespace Norvaren.Localization
             }
 
             var dataSerializable = JsonUtility.FromJson<LocalizationDataSerizlizable>(jsonAsset.text);
-            var localData = dataSerializable.GetLocaliztionData();
 
-            return localData;
+            return dataSerializable.GetLocaliztionData();
         }
 
         #endregion
@@ -148,8 +147,7 @@ namespace Norvaren.Localization
         /// </summary>
         public void AddLocalizationAdapter(LocalizationAdapter adapter)
         {
-            Func<string, string[], string> action = this.GetTranslate; //для каждого адаптера сразу будет установлен
-            adapter.GetTranslateAction = action;
+            adapter.GetTranslateAction = this.GetTranslate; //для каждого адаптера сразу будет установлен
 
             this.localizationAdapters.Add(adapter);
         }
