@@ -33,8 +33,7 @@ public class AudioSequence : MonoBehaviour {
 		// addressed and a non-digit throws.
 		sequence = new int[sequenceString.Length];
 		for(int i=0; i<sequenceString.Length; i++) {
-			string c = sequenceString[i].ToString();
-			sequence[i] = int.Parse(c);
+			sequence[i] = int.Parse(sequenceString[i].ToString());
 		}
 
 		CreateSequence();
@@ -50,14 +49,14 @@ public class AudioSequence : MonoBehaviour {
 		float timer = 0;
 		// Each callback starts when the previous clip ends; the callbacks read the shared index
 		// rather than the loop value, so index must be reset before a replay.
-		foreach(var var in sequence) {
+		foreach(var sound in sequence) {
 			sequenceTween.InsertCallback(timer, ()=>{
 				int soundIndex = sequence[index];
 				audio[soundIndex].Play();
 				index++;
 			});
 
-			timer += times[var];
+			timer += times[sound];
 		}
 
 		// Kept alive and paused so RestartSequence can replay the same tween.
@@ -72,8 +71,8 @@ public class AudioSequence : MonoBehaviour {
 
 	public void Stop() {
 		sequenceTween.Pause();
-		foreach(var var in audio) {
-			var.Stop();
+		foreach(var source in audio) {
+			source.Stop();
 		}
 	}
 

@@ -348,11 +348,11 @@ public class Element : MonoBehaviour
         {
             anim = null;
             
-            foreach(DOTweenAnimation iter in adapter.animations)
+            foreach(DOTweenAnimation candidate in adapter.animations)
             {
-                if(iter.id == id)
+                if(candidate.id == id)
                 {
-                    anim = iter;
+                    anim = candidate;
                     break;
                 }
             }

@@ -23,8 +23,8 @@ public class Events : MonoBehaviour
 	/// </summary>
 	public void ActionAll() {
 
-		foreach (Events events in eventsComponents.Values) {
-			events.Action();
+		foreach (Events group in eventsComponents.Values) {
+			group.Action();
 		}
 	}
 

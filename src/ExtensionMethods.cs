@@ -21,9 +21,9 @@ public static class ExtensionMethods
         graphic.color = color;
     }
 
-    public static void PlayMethod(this Animation component)
+    public static void PlayMethod(this Animation animation)
     {
-        component.Play();
+        animation.Play();
     }
 
     /// <summary>
@@ -31,8 +31,8 @@ public static class ExtensionMethods
     /// </summary>
     public static float Get360AngleFromRelative(this Vector2 baseVector, Vector2 targetVector)
     {
-        var node = targetVector - baseVector;
-        var angle = ExtensionMethods.Get360Angle(Vector2.up, node);
+        var offset = targetVector - baseVector;
+        var angle = ExtensionMethods.Get360Angle(Vector2.up, offset);
 
         return angle;
     }

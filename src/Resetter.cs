@@ -38,9 +38,9 @@ public class Resetter : MonoBehaviour, IReset
             Init();
         }
 
-        foreach (var c in resetList)
+        foreach (var resettable in resetList)
         {
-            if (c != null) c.Reset();
+            if (resettable != null) resettable.Reset();
         }
     }
 }
