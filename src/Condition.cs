@@ -195,39 +195,39 @@ public class Condition : ConditionBase
                     }
                 case Type.ValueRect:
                     {
-                        var value = target.GetComponent<Value>().Rect;
-                        return condition == Condition.True ? value == rectValue : value != rectValue;
+                        var current = target.GetComponent<Value>().Rect;
+                        return condition == Condition.True ? current == rectValue : current != rectValue;
                     }
                 case Type.ValueBool:
                     {
-                        var value = target.GetComponent<Value>().Bool;
-                        return condition == Condition.True ? value : !value;
+                        var state = target.GetComponent<Value>().Bool;
+                        return condition == Condition.True ? state : !state;
                     }
                 case Type.ValueInt:
                     {
-                        var value = target.GetComponent<Value>().Int;
+                        var current = target.GetComponent<Value>().Int;
                         if (condition == Condition.True)
                         {
-                            return value == intValue;
+                            return current == intValue;
                         }
                         else if (condition == Condition.False)
                         {
-                            return value != intValue;
+                            return current != intValue;
                         }
                         else if (condition == Condition.Greater)
                         {
-                            return value > intValue;
+                            return current > intValue;
                         }
                         else if (condition == Condition.Less)
                         {
-                            return value < intValue;
+                            return current < intValue;
                         }
                     }
                     break;
                 case Type.Condition:
                     {
-                        var value = target.GetComponent<ConditionBase>().IsTrueCondition();
-                        return condition == Condition.True ? value : !value;
+                        var state = target.GetComponent<ConditionBase>().IsTrueCondition();
+                        return condition == Condition.True ? state : !state;
                     }
                 case Type.PositionRange:
                     {
@@ -263,8 +263,8 @@ public class Condition : ConditionBase
                     break;
                 case Type.Touchable:
                     {
-                        var value = target.GetComponent<Touchable>().touchable;
-                        return condition == Condition.True ? value : !value;
+                        var state = target.GetComponent<Touchable>().touchable;
+                        return condition == Condition.True ? state : !state;
                     }
 
                 case Type.AnimationPlaying:

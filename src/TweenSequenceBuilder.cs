@@ -114,10 +114,10 @@ public class TweenSequenceBuilder : MonoBehaviour
 
         if (types.Count != count)
         {
-            var size = types.Count - count;
-            if (size < 0)
+            var excess = types.Count - count;
+            if (excess < 0)
             {
-                for (var i = size; i < 0; i++)
+                for (var i = excess; i < 0; i++)
                 {
                     types.Add(Type.Move);
                 }
@@ -130,10 +130,10 @@ public class TweenSequenceBuilder : MonoBehaviour
 
         if (values.Count != count)
         {
-            var size = values.Count - count;
-            if (size < 0)
+            var excess = values.Count - count;
+            if (excess < 0)
             {
-                for (var i = size; i < 0; i++)
+                for (var i = excess; i < 0; i++)
                 {
                     values.Add(new Vector3());
                 }
@@ -146,10 +146,10 @@ public class TweenSequenceBuilder : MonoBehaviour
 
         if (durations.Count != count)
         {
-            var size = durations.Count - count;
-            if (size < 0)
+            var excess = durations.Count - count;
+            if (excess < 0)
             {
-                for (var i = size; i < 0; i++)
+                for (var i = excess; i < 0; i++)
                 {
                     durations.Add(0);
                 }
