@@ -272,9 +272,9 @@ public class InventorySlot : MonoBehaviour, IPointerClickHandler,
     }
     private float GetProportionalScale(Vector2 fromSize, Vector2 toSize)
     {
-        float s1 = Mathf.Max(fromSize.x, fromSize.y);
-        float s2 = Mathf.Max(toSize.x, toSize.y);
-        return s1 / s2;
+        float fromLongestSide = Mathf.Max(fromSize.x, fromSize.y);
+        float toLongestSide = Mathf.Max(toSize.x, toSize.y);
+        return fromLongestSide / toLongestSide;
     }
 
     #region pointer handling

@@ -115,9 +115,9 @@ public class Keyboard : MonoBehaviour
     /// </summary>
     private void FillEmptySymbolsToDial()
     {
-        int num = password.Length - index;
+        int emptyCount = password.Length - index;
         StringBuilder stringBuilder = new StringBuilder(DialValue, password.Length);
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < emptyCount; i++)
         {
             stringBuilder.Append(emptyChar);
         }

@@ -50,20 +50,20 @@ public class KeyboardButton : Touchable, IPointerDownHandler
             ResetKeyboard();
         }
 
-        Vector3 o = RectTransformUtility.WorldToScreenPoint(eventData.pressEventCamera, worldPos);
+        Vector3 screenPos = RectTransformUtility.WorldToScreenPoint(eventData.pressEventCamera, worldPos);
 
-        Vector2 p;
+        Vector2 iconPos;
 
         // The touch point is mapped into the local space of the keyboard group's parent, so
         // iconOffset is added in those units.
         RectTransformUtility.ScreenPointToLocalPointInRectangle(
             GameObjectSingleton<GUIManager>.Inst.controller.gameScene.guiPanel.keyboard.keyboardGroup.transform
                 .parent as RectTransform,
-            o,
+            screenPos,
             eventData.pressEventCamera,
-            out p);
+            out iconPos);
 
-        p += iconOffset;
-        keyboard.Show(this, p, keyboardScale);
+        iconPos += iconOffset;
+        keyboard.Show(this, iconPos, keyboardScale);
     }
 }

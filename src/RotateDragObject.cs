@@ -71,8 +71,8 @@ public class RotateDragObject : DragObject
         if (RectTransformUtility.ScreenPointToWorldPointInRectangle((this.transform.parent as RectTransform), eventData.position, eventData.pressEventCamera, out worldPoint))
         {
             worldPoint -= this.transform.position;
-            Quaternion quaternion = Quaternion.LookRotation(Vector3.forward, worldPoint);
-            Vector3 euler = quaternion.eulerAngles;
+            Quaternion targetRotation = Quaternion.LookRotation(Vector3.forward, worldPoint);
+            Vector3 euler = targetRotation.eulerAngles;
 
             if (!clampRotation)
             {
@@ -90,9 +90,9 @@ public class RotateDragObject : DragObject
                 currentRotationAnle = Mathf.Clamp(currentRotationAnle, rotateBounds.x, rotateBounds.y);
                 euler.z = currentRotationAnle;
             }
-            quaternion.eulerAngles = euler;
+            targetRotation.eulerAngles = euler;
 
-            this.transform.localRotation = quaternion;
+            this.transform.localRotation = targetRotation;
         }
 
         onDragEvent.Invoke();
