@@ -46,7 +46,7 @@ public class DragRigidbody2D : DragBase
 	//create the invisible image, make it a child of this object, so it will be moved with the rigidbody
 	void createDragObject()
 	{
-		handleObject = new GameObject("" + name + "_dragger", typeof(RectTransform));
+		handleObject = new GameObject(name + "_dragger", typeof(RectTransform));
 		handleObject.transform.SetParent(transform, false);
 		handleObject.transform.SetSiblingIndex(transform.GetSiblingIndex() + 1);
 		handleEntity = handleObject.AddComponent<Element>();

@@ -54,7 +54,7 @@ public class InventorySlot : MonoBehaviour, IPointerClickHandler,
         {
             // Combined items are shown by cloning the whole object under the slot, with its script
             // turned off so the clone doesn't act as a scene item. Reset destroys this child.
-            GameObject itemGo = Instantiate(item.gameObject) as GameObject;
+            GameObject itemGo = Instantiate(item.gameObject);
             InventoryItem itemInstance = itemGo.GetComponent<InventoryItem>();
             itemInstance.enabled = false;
             itemInstance.rect.SetParent(slotItemTransform, false);
@@ -63,8 +63,7 @@ public class InventorySlot : MonoBehaviour, IPointerClickHandler,
         }
         else
         {
-            Sprite sprite = item.inventorySprite ? item.inventorySprite : item.adapter.image.sprite;
-            slotItemImage.sprite = sprite;
+            slotItemImage.sprite = item.inventorySprite ? item.inventorySprite : item.adapter.image.sprite;
             slotItemImage.color = Color.white;
             slotItemImage.SetNativeSize();
             Vector2 slotItemTransformSize;

@@ -287,7 +287,7 @@ public class Keyboard : MonoBehaviour
 
     private void OnError()
     {
-        Log.log("[Keyboard] OnError: {0}", new object[] { DialValue });
+        Log.log("[Keyboard] OnError: {0}", DialValue);
         errorAudio.Play();
         errorTween.Restart();
         locked = true;
@@ -295,7 +295,7 @@ public class Keyboard : MonoBehaviour
 
     private void OnSuccess()
     {
-        Log.log("[Keyboard] OnSuccess: {0}", new object[] { DialValue });
+        Log.log("[Keyboard] OnSuccess: {0}", DialValue);
         successAudio.Play();
         successTween.Restart();
         locked = true;

@@ -47,7 +47,7 @@ public class ParticlesOnTouch : MonoBehaviour
     private void SetPosition(int touchCount)
     {
         // The last touch in the list is followed, so a second finger takes over the effect.
-        touchPos = (Vector3)Input.GetTouch(touchCount - 1).position;
+        touchPos = Input.GetTouch(touchCount - 1).position;
         touchPos = GUIManager.Inst.camera.ScreenToWorldPoint(touchPos);
         // Keeps the system's own depth so it stays in front of the camera.
         touchPos.z = particleSystem.transform.position.z;

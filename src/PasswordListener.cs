@@ -171,13 +171,13 @@ public class PasswordListener : Element
 
     public void OnSuccess()
     {
-        Log.log("[Password] OnSuccess: {0}", new object[] { curPass });
+        Log.log("[Password] OnSuccess: {0}", curPass);
         onSuccess.Invoke(null);
     }
 
     public void OnError()
     {
-        Log.log("[Password] OnError: {0}", new object[] { curPass });
+        Log.log("[Password] OnError: {0}", curPass);
         onError.Invoke(null);
     }
 
