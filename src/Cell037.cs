@@ -43,7 +43,7 @@ public class Cell037 : Element, IPointerDownHandler, IEventSystemHandler
 
 	private void Move(int direction)
 	{
-		if (!(item == null))
+		if (item != null)
 		{
 			Cell037 cell = nearCells[direction];
 			if (cell != null && cell.isEmpty)

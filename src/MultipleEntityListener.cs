@@ -19,7 +19,7 @@ public class MultipleEntityListener : EntityListener
         int count = targetEntityArray.Count; // don't need to recalc the count of entities
         for (; i < count; i++)
         {
-            if (!(entity == null) && entity == targetEntityArray[i])
+            if (entity != null && entity == targetEntityArray[i])
             {
                 currentActionsIndex = i;
                 EntityAction(entity);

@@ -22,7 +22,7 @@ public class SettingsDialog : DialogBase {
     /// </summary>
     public override void Show(string dialogShowSource = null)
     {
-		soundValue.text = GameObjectSingleton<PrefsManager>.Inst.IsAudioEnabled() ? "✓" : "X";
+		soundValue.text = GameObjectSingleton<PrefsManager>.Inst.IsAudioEnabled() ? yesSymbol : noSymbol;
 
         base.Show(dialogShowSource);
 	}
@@ -31,10 +31,10 @@ public class SettingsDialog : DialogBase {
     public void OnClickSoundButton () {
 		// Reads the state before toggling; label and volume both use the inverse, so "✓" means
 		// sound will now be on.
-		bool musicState = GameObjectSingleton<PrefsManager>.Inst.IsAudioEnabled();
+		bool soundState = GameObjectSingleton<PrefsManager>.Inst.IsAudioEnabled();
 
-		soundValue.text = (!musicState) ? "✓" : "X";
-		if(!musicState) {
+		soundValue.text = (!soundState) ? yesSymbol : noSymbol;
+		if(!soundState) {
 			GameObjectSingleton<AudioManager>.Inst.SetAudioVolume(true);
 		}else {
 			GameObjectSingleton<AudioManager>.Inst.SetAudioVolume(false);
